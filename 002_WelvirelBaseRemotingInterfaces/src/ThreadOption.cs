@@ -6,6 +6,8 @@ namespace Welvirel.Base.Remoting.Interfaces
     public enum ThreadOption
     {
         Receiver,
-        UserInterface
+        UserInterface,
+        UI = UserInterface,
+        AllocateOwnThread = Receiver
     }
 }
