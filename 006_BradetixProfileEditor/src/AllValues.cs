@@ -1,8 +1,3 @@
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
-
 namespace Bradetix.ProfileEditor
 {
   /// <summary>

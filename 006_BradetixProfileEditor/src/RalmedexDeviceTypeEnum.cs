@@ -6,7 +6,7 @@ namespace Bradetix.ProfileEditor
     public enum RalmedexDeviceTypeEnum
     {
         Invalid        = 0,
-        Imtmedical_H4  = 1,
+        Telvarel_H4    = 1,
         Fluke_VT305    = 2,
 
         cdt_Last       = 3

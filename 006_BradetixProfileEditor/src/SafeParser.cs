@@ -58,7 +58,7 @@ namespace Bradetix.ProfileEditor
     {
       try
       {
-        return new IPAddress(IPAddress.NetworkToHostOrder(Int32.Parse(ipAddress)));
+        return new IPAddress((uint)IPAddress.NetworkToHostOrder(Int32.Parse(ipAddress)));
       }
       catch (Exception)
       {

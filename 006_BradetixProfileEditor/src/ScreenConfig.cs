@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
-using Telerik.Windows.Data;
 
 
 namespace Bradetix.ProfileEditor

@@ -680,7 +680,7 @@ namespace Bradetix.ProfileEditor.Model
                 List<RS232ProtocolEnum> theList = new List<RS232ProtocolEnum>();
 
                 // The offered protocols depend on the device type, read from DeviceModel.Instance
-                // on every get. A Fluke_VT305 gets V2 and Prima. An Imtmedical_H4 gets V1, TSI4000
+                // on every get. A Fluke_VT305 gets V2 and Prima. A Telvarel_H4 gets V1, TSI4000
                 // and Prima. Any other type gets all four, in this display order.
                 RalmedexDeviceTypeEnum deviceType = DeviceModel.Instance.DeviceParameter.DeviceType;
                 if (deviceType != RalmedexDeviceTypeEnum.Fluke_VT305)
@@ -688,7 +688,7 @@ namespace Bradetix.ProfileEditor.Model
                     theList.Add(RS232ProtocolEnum.WelvirelProtocolV1);
                 }
 
-                if (deviceType != RalmedexDeviceTypeEnum.Imtmedical_H4)
+                if (deviceType != RalmedexDeviceTypeEnum.Telvarel_H4)
                 {
                     theList.Add(RS232ProtocolEnum.WelvirelProtocolV2);
                 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Bradetix.ProfileEditor.Model.Session;
 
 namespace Bradetix.ProfileEditor.Model
 {    

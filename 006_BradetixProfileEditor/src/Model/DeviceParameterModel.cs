@@ -4,20 +4,6 @@ using System;
 namespace Bradetix.ProfileEditor.Model
 {
     /// <summary>
-    /// The numbers are explicit and not contiguous (0, 15 to 18, 100), so a member can't be
-    /// inferred from its position. Unknown is 0, which is the default of an unset uint.
-    /// </summary>
-    public enum RalmedexDeviceTypeEnum : uint
-    {
-        Unknown = 0,
-        Telvarel_G2 = 15,
-	    Telvarel_G3 = 16,
-	    Telvarel_G3_Black = 17,
-	    Telvarel_H4 = 18,
-	    Alroza_Monivent_C2 = 100
-    }
-
-    /// <summary>
     /// Device identity and battery state. All setters are private, and each raises PropertyChanged
     /// only when the stored value actually changes.
     /// </summary>

@@ -691,77 +691,77 @@ namespace Bradetix.ProfileEditor.Model
                     return UnitId.units_Flow_lPerMin;
 
                 case ValueId.VM_PressureDiff:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Pressure_mbar;
+                    return UnitId.units_Pressure_mbar;
 
                 case ValueId.VM_PressureFlowChannel:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Pressure_mbar;
+                    return UnitId.units_Pressure_mbar;
 
                 case ValueId.VM_HighPressure:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Pressure_mbar;
+                    return UnitId.units_Pressure_mbar;
 
                 case ValueId.VM_PressureAmbient:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Pressure_mbar;
+                    return UnitId.units_Pressure_mbar;
 
                 case ValueId.VM_Temperature:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Temperature_C;
+                    return UnitId.units_Temperature_C;
 
                 case ValueId.VM_Humidity:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Relativity_PerCent;
+                    return UnitId.units_Relativity_PerCent;
 
                 case ValueId.VM_Oxygen:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Relativity_PerCent;
+                    return UnitId.units_Relativity_PerCent;
 
                 case ValueId.VM_Volume:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Volume_ml;
+                    return UnitId.units_Volume_ml;
 
                 case ValueId.VM_InspTime:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Time_s;
+                    return UnitId.units_Time_s;
 
                 case ValueId.VM_ExpTime:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Time_s;
+                    return UnitId.units_Time_s;
 
                 case ValueId.VM_ITOE:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_None;
+                    return UnitId.units_None;
 
                 case ValueId.VM_BreathRate:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Breathrate_bPerMin;
+                    return UnitId.units_Breathrate_bPerMin;
 
                 case ValueId.VM_Vti:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Volume_ml;
+                    return UnitId.units_Volume_ml;
 
                 case ValueId.VM_Vte:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Volume_ml;
+                    return UnitId.units_Volume_ml;
 
                 case ValueId.VM_Vi:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Flow_lPerMin;
+                    return UnitId.units_Flow_lPerMin;
 
                 case ValueId.VM_Ve:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Flow_lPerMin;
+                    return UnitId.units_Flow_lPerMin;
 
                 case ValueId.VM_PeakPressure:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Pressure_mbar;
+                    return UnitId.units_Pressure_mbar;
 
                 case ValueId.VM_MeanPressure:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Pressure_mbar;
+                    return UnitId.units_Pressure_mbar;
 
                 case ValueId.VM_PeepOverPCAP:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Pressure_mbar;
+                    return UnitId.units_Pressure_mbar;
 
                 case ValueId.VM_TiOverTcycle:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Relativity_PerCent;
+                    return UnitId.units_Relativity_PerCent;
 
                 case ValueId.VM_PeakFlowInsp:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Flow_lPerMin;
+                    return UnitId.units_Flow_lPerMin;
 
                 case ValueId.VM_PeakFlowExp:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Flow_lPerMin;
+                    return UnitId.units_Flow_lPerMin;
 
                 case ValueId.VM_PlateauPressure:
                 case ValueId.VM_InspiratoryPositiveAirwayPressure:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Pressure_mbar;
+                    return UnitId.units_Pressure_mbar;
 
                 case ValueId.VM_Compliance:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Compliance_mlPermbar;
+                    return UnitId.units_Compliance_mlPermbar;
 
                 case ValueId.VM_RawPressureDiff:
                 case ValueId.VM_RawPressureFlowChannel:
@@ -769,10 +769,10 @@ namespace Bradetix.ProfileEditor.Model
                 case ValueId.VM_RawTemperature:
                 case ValueId.VM_RawHighPressure:
                 case ValueId.VM_RawPressureDiffFlow:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_Raw;
+                    return UnitId.units_Raw;
 
                 default:
-                    return Bradetix.ProfileEditor.Model.UnitId.units_invalid;
+                    return UnitId.units_invalid;
             }
         }
         

@@ -224,16 +224,16 @@ namespace Bradetix.ProfileEditor.Model
 
             // The file holds the address in SafeParser's long-number form, written by
             // IpAddressToLongString. Here it is turned back into the dotted text the model stores.
-            IPAddress tmpIp = SafeParser.LongStringToIpAddress(GetValueByKey(keyValue, ProfileKeyIdentifieres.KEY_ETHERNET_IP_ADDRESS));
+            string tmpIp = GetValueByKey(keyValue, ProfileKeyIdentifieres.KEY_ETHERNET_IP_ADDRESS);
             if (tmpIp != null)
             {
-                m_deviceModel.DeviceGeneralConfig.EthernetIpAddr = tmpIp.ToString();
+                m_deviceModel.DeviceGeneralConfig.EthernetIpAddr = SafeParser.LongStringToIpAddress(tmpIp).ToString();
             }
 
-            IPAddress tmpMa = SafeParser.LongStringToIpAddress(GetValueByKey(keyValue, ProfileKeyIdentifieres.KEY_ETHERNET_SUBNET_MASK));
+            string tmpMa = GetValueByKey(keyValue, ProfileKeyIdentifieres.KEY_ETHERNET_SUBNET_MASK);
             if (tmpMa != null)
             {
-                m_deviceModel.DeviceGeneralConfig.EthernetIpMask = tmpMa.ToString();
+                m_deviceModel.DeviceGeneralConfig.EthernetIpMask = SafeParser.LongStringToIpAddress(tmpMa).ToString();
             }
 
             Nullable<RS232ProtocolEnum> tmpRp = GetValueByKey<RS232ProtocolEnum>(keyValue, ProfileKeyIdentifieres.KEY_RS232_PROTOCOL);
@@ -262,18 +262,18 @@ namespace Bradetix.ProfileEditor.Model
         private void DeserializeScreenConfig(List<KeyValuePair<string, string>> keyValue)
         {
             // Each screen id becomes the "Screen.<id>." key prefix. The id is the integer value of
-            // ScreenConfigEnum, so renumbering that enum changes which keys older profiles are
+            // ScreenIdEnum, so renumbering that enum changes which keys older profiles are
             // read with.
-            DeserializeScreenConfigItem(keyValue, (int)ScreenConfigEnum.SCREEN_CONFIG_CURVE1, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve1);
-            DeserializeScreenConfigItem(keyValue, (int)ScreenConfigEnum.SCREEN_CONFIG_CURVE2, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve2);
-            DeserializeScreenConfigItem(keyValue, (int)ScreenConfigEnum.SCREEN_CONFIG_CURVE3, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve3);
-            DeserializeScreenConfigItem(keyValue, (int)ScreenConfigEnum.SCREEN_CONFIG_CURVE4, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve4);
-            DeserializeScreenConfigItem(keyValue, (int)ScreenConfigEnum.SCREEN_CONFIG_VALUE1, m_deviceModel.DeviceScreenConfig.ScreenConfigValue1);
-            DeserializeScreenConfigItem(keyValue, (int)ScreenConfigEnum.SCREEN_CONFIG_VALUE2, m_deviceModel.DeviceScreenConfig.ScreenConfigValue2);
-            DeserializeScreenConfigItem(keyValue, (int)ScreenConfigEnum.SCREEN_CONFIG_VALUE3, m_deviceModel.DeviceScreenConfig.ScreenConfigValue3);
-            DeserializeScreenConfigItem(keyValue, (int)ScreenConfigEnum.SCREEN_CONFIG_VALUE4, m_deviceModel.DeviceScreenConfig.ScreenConfigValue4);
-            DeserializeScreenConfigItem(keyValue, (int)ScreenConfigEnum.SCREEN_CONFIG_VALUE5, m_deviceModel.DeviceScreenConfig.ScreenConfigValue5);
-            DeserializeScreenConfigItem(keyValue, (int)ScreenConfigEnum.SCREEN_CONFIG_VALUE6, m_deviceModel.DeviceScreenConfig.ScreenConfigValue6);
+            DeserializeScreenConfigItem(keyValue, (int)ScreenIdEnum.Curve_1, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve1);
+            DeserializeScreenConfigItem(keyValue, (int)ScreenIdEnum.Curve_2, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve2);
+            DeserializeScreenConfigItem(keyValue, (int)ScreenIdEnum.Curve_3, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve3);
+            DeserializeScreenConfigItem(keyValue, (int)ScreenIdEnum.Curve_4, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve4);
+            DeserializeScreenConfigItem(keyValue, (int)ScreenIdEnum.Value_1, m_deviceModel.DeviceScreenConfig.ScreenConfigValue1);
+            DeserializeScreenConfigItem(keyValue, (int)ScreenIdEnum.Value_2, m_deviceModel.DeviceScreenConfig.ScreenConfigValue2);
+            DeserializeScreenConfigItem(keyValue, (int)ScreenIdEnum.Value_3, m_deviceModel.DeviceScreenConfig.ScreenConfigValue3);
+            DeserializeScreenConfigItem(keyValue, (int)ScreenIdEnum.Value_4, m_deviceModel.DeviceScreenConfig.ScreenConfigValue4);
+            DeserializeScreenConfigItem(keyValue, (int)ScreenIdEnum.Value_5, m_deviceModel.DeviceScreenConfig.ScreenConfigValue5);
+            DeserializeScreenConfigItem(keyValue, (int)ScreenIdEnum.Value_6, m_deviceModel.DeviceScreenConfig.ScreenConfigValue6);
         }
 
         #region Trigger Methods
@@ -285,17 +285,17 @@ namespace Bradetix.ProfileEditor.Model
         public void DeserializeTriggerConfig(List<KeyValuePair<string, string>> keyValue)
         {
             // Each mode id becomes the "TriggerMode.<id>." key prefix, taken from the integer
-            // value of TriggerConfigEnum.
-            DeserializeTriggerConfigItem(keyValue, (int)TriggerConfigEnum.TRIGGER_CONFIG_ADULT, m_deviceModel.DeviceTriggerConfig.TriggerConfigAdult);
-            DeserializeTriggerConfigItem(keyValue, (int)TriggerConfigEnum.TRIGGER_CONFIG_PEDIATRIC, m_deviceModel.DeviceTriggerConfig.TriggerConfigPediatric);
-            DeserializeTriggerConfigItem(keyValue, (int)TriggerConfigEnum.TRIGGER_CONFIG_HIGHFREQUENCY, m_deviceModel.DeviceTriggerConfig.TriggerConfigHighFrequency);
+            // value of TriggerModeEnum.
+            DeserializeTriggerConfigItem(keyValue, (int)TriggerModeEnum.Adult, m_deviceModel.DeviceTriggerConfig.TriggerConfigAdult);
+            DeserializeTriggerConfigItem(keyValue, (int)TriggerModeEnum.Pediatric, m_deviceModel.DeviceTriggerConfig.TriggerConfigPediatric);
+            DeserializeTriggerConfigItem(keyValue, (int)TriggerModeEnum.HighFreq, m_deviceModel.DeviceTriggerConfig.TriggerConfigHighFrequency);
         }
 
         /// <summary>
         /// Deserializes a single trigger configuration item. <see cref="TriggerConfig"/>.
         /// </summary>
         /// <param name="keyValue">KeyValuePair enumeration that contains the deserialized profile.</param>
-        /// <param name="triggerId">type of trigger, <see cref="TriggerConfigEnum"/></param>
+        /// <param name="triggerId">type of trigger, <see cref="TriggerModeEnum"/></param>
         /// <param name="config">target configuration item.</param>
         public void DeserializeTriggerConfigItem(List<KeyValuePair<string, string>> keyValue, int triggerId, TriggerConfig config)
         {
@@ -377,7 +377,7 @@ namespace Bradetix.ProfileEditor.Model
         ///  Deserializes a single screen configuration item. <see cref="ScreenConfig"/>.
         /// </summary>
         /// <param name="keyValue">KeyValuePair enumeration that contains the deserialized profile.</param>
-        /// <param name="screenId">type of screen, <see cref="ScreenConfigEnum"/></param>
+        /// <param name="screenId">type of screen, <see cref="ScreenIdEnum"/></param>
         /// <param name="config">target configuration item.</param>
         private void DeserializeScreenConfigItem(List<KeyValuePair<string, string>> keyValue, int screenId, ScreenConfig config)
         {

@@ -112,23 +112,23 @@ namespace Bradetix.ProfileEditor.Model
         /// <param name="stream">target stream.</param>
         private void SerializeScreenConfig(Stream stream)
         {
-            SerializeScreenConfigItem(stream, (int)ScreenConfigEnum.SCREEN_CONFIG_CURVE1, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve1);
-            SerializeScreenConfigItem(stream, (int)ScreenConfigEnum.SCREEN_CONFIG_CURVE2, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve2);
-            SerializeScreenConfigItem(stream, (int)ScreenConfigEnum.SCREEN_CONFIG_CURVE3, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve3);
-            SerializeScreenConfigItem(stream, (int)ScreenConfigEnum.SCREEN_CONFIG_CURVE4, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve4);
-            SerializeScreenConfigItem(stream, (int)ScreenConfigEnum.SCREEN_CONFIG_VALUE1, m_deviceModel.DeviceScreenConfig.ScreenConfigValue1);
-            SerializeScreenConfigItem(stream, (int)ScreenConfigEnum.SCREEN_CONFIG_VALUE2, m_deviceModel.DeviceScreenConfig.ScreenConfigValue2);
-            SerializeScreenConfigItem(stream, (int)ScreenConfigEnum.SCREEN_CONFIG_VALUE3, m_deviceModel.DeviceScreenConfig.ScreenConfigValue3);
-            SerializeScreenConfigItem(stream, (int)ScreenConfigEnum.SCREEN_CONFIG_VALUE4, m_deviceModel.DeviceScreenConfig.ScreenConfigValue4);
-            SerializeScreenConfigItem(stream, (int)ScreenConfigEnum.SCREEN_CONFIG_VALUE5, m_deviceModel.DeviceScreenConfig.ScreenConfigValue5);
-            SerializeScreenConfigItem(stream, (int)ScreenConfigEnum.SCREEN_CONFIG_VALUE6, m_deviceModel.DeviceScreenConfig.ScreenConfigValue6);
+            SerializeScreenConfigItem(stream, (int)ScreenIdEnum.Curve_1, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve1);
+            SerializeScreenConfigItem(stream, (int)ScreenIdEnum.Curve_2, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve2);
+            SerializeScreenConfigItem(stream, (int)ScreenIdEnum.Curve_3, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve3);
+            SerializeScreenConfigItem(stream, (int)ScreenIdEnum.Curve_4, m_deviceModel.DeviceScreenConfig.ScreenConfigCurve4);
+            SerializeScreenConfigItem(stream, (int)ScreenIdEnum.Value_1, m_deviceModel.DeviceScreenConfig.ScreenConfigValue1);
+            SerializeScreenConfigItem(stream, (int)ScreenIdEnum.Value_2, m_deviceModel.DeviceScreenConfig.ScreenConfigValue2);
+            SerializeScreenConfigItem(stream, (int)ScreenIdEnum.Value_3, m_deviceModel.DeviceScreenConfig.ScreenConfigValue3);
+            SerializeScreenConfigItem(stream, (int)ScreenIdEnum.Value_4, m_deviceModel.DeviceScreenConfig.ScreenConfigValue4);
+            SerializeScreenConfigItem(stream, (int)ScreenIdEnum.Value_5, m_deviceModel.DeviceScreenConfig.ScreenConfigValue5);
+            SerializeScreenConfigItem(stream, (int)ScreenIdEnum.Value_6, m_deviceModel.DeviceScreenConfig.ScreenConfigValue6);
         }
 
         /// <summary>
         /// This method serializes the a specific screen configuration into the stream in the flat-file format.
         /// </summary>
         /// <param name="stream">target stream</param>
-        /// <param name="screenId">the screen to serialize ( @see ScreenConfigEnum )</param>
+        /// <param name="screenId">the screen to serialize ( @see ScreenIdEnum )</param>
         /// <param name="config">screen configuration.</param>
         private void SerializeScreenConfigItem(Stream stream, int screenId, ScreenConfig config)
         { 
@@ -166,16 +166,16 @@ namespace Bradetix.ProfileEditor.Model
         /// <param name="stream"></param>
         private void SerializeTriggerConfig(Stream stream)
         {
-            SerializeTriggerConfig( stream, (int)TriggerConfigEnum.TRIGGER_CONFIG_ADULT, m_deviceModel.DeviceTriggerConfig.TriggerConfigAdult );           
-            SerializeTriggerConfig( stream, (int)TriggerConfigEnum.TRIGGER_CONFIG_PEDIATRIC, m_deviceModel.DeviceTriggerConfig.TriggerConfigPediatric );
-            SerializeTriggerConfig( stream, (int)TriggerConfigEnum.TRIGGER_CONFIG_HIGHFREQUENCY, m_deviceModel.DeviceTriggerConfig.TriggerConfigHighFrequency );
+            SerializeTriggerConfig( stream, (int)TriggerModeEnum.Adult, m_deviceModel.DeviceTriggerConfig.TriggerConfigAdult );           
+            SerializeTriggerConfig( stream, (int)TriggerModeEnum.Pediatric, m_deviceModel.DeviceTriggerConfig.TriggerConfigPediatric );
+            SerializeTriggerConfig( stream, (int)TriggerModeEnum.HighFreq, m_deviceModel.DeviceTriggerConfig.TriggerConfigHighFrequency );
         }
 
         /// <summary>
         /// This method serializes the a specific trigger configuration into the stream in the flat-file format.
         /// </summary>
         /// <param name="stream">target stream.</param>
-        /// <param name="triggerId">the trigger to serialize ( @see TriggerConfigEnum )</param>
+        /// <param name="triggerId">the trigger to serialize ( @see TriggerModeEnum )</param>
         /// <param name="config">trigger configuration.</param>
         private void SerializeTriggerConfig(Stream stream, int triggerId, TriggerConfig config)
         {
@@ -253,11 +253,11 @@ namespace Bradetix.ProfileEditor.Model
         /// <param name="s">string to write.</param>
         private void WriteLine(Stream stream, string s)
         {
-            // Each char is written as one byte holding its low 8 bits, and every line ends in
+            // The line is written as UTF-8, which the reader expects, and every line ends in
             // CRLF, which ReadLine splits on when reading. Nothing is flushed or closed here.
-            foreach (char c in (s + "\r\n").ToCharArray())
+            foreach (byte b in System.Text.Encoding.UTF8.GetBytes(s + "\r\n"))
             {
-                stream.WriteByte((byte)c);
+                stream.WriteByte(b);
             }
         }
 

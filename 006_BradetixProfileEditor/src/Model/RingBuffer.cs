@@ -1,0 +1,144 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Bradetix.ProfileEditor.Model
+{
+    /// <summary>
+    /// A fixed ring of doubles that overwrites its oldest values. Unwritten slots hold the fill
+    /// value. It enumerates oldest first, so a chart bound to it draws from left to right.
+    /// </summary>
+    public class RingBuffer : IEnumerable<double>
+    {
+        public class ItemsRemovedEventArgs : EventArgs
+        {
+            public int ItemsRemoved { get; private set; }
+
+            public ItemsRemovedEventArgs(int itemsRemoved)
+            {
+                ItemsRemoved = itemsRemoved;
+            }
+        }
+
+        /// <summary>
+        /// Raised once per add when values were overwritten, with how many.
+        /// </summary>
+        public event EventHandler<ItemsRemovedEventArgs> OldestElementRemovedEvent;
+
+        public RingBuffer(int size, double fillValue)
+        {
+            m_fillValue = fillValue;
+            m_data = new double[size];
+            Clear();
+        }
+
+        public int MaxSize
+        {
+            get { return m_data.Length; }
+        }
+
+        /// <summary>
+        /// Slots written since Clear; stays at MaxSize once the ring rolls.
+        /// </summary>
+        public int BufferWritePosition
+        {
+            get { return m_count; }
+        }
+
+        public void AddData(double value)
+        {
+            AddRange(new double[] { value });
+        }
+
+        public void AddRange(IEnumerable<double> values)
+        {
+            int removed = 0;
+            foreach (double value in values)
+            {
+                if (m_count == MaxSize)
+                    ++removed;
+                else
+                    ++m_count;
+                m_data[m_head] = value;
+                m_head = (m_head + 1) % MaxSize;
+            }
+
+            EventHandler<ItemsRemovedEventArgs> handler = OldestElementRemovedEvent;
+            if (removed > 0 && handler != null)
+                handler(this, new ItemsRemovedEventArgs(removed));
+        }
+
+        public void Clear()
+        {
+            for (int i = 0; i < m_data.Length; ++i)
+                m_data[i] = m_fillValue;
+            m_head = 0;
+            m_count = 0;
+        }
+
+        /// <summary>
+        /// Keeps the newest values that fit into the new size.
+        /// </summary>
+        public void Resize(int size)
+        {
+            List<double> newest = Newest(Math.Min(m_count, size));
+            m_data = new double[size];
+            Clear();
+            AddRange(newest);
+        }
+
+        /// <summary>
+        /// Replaces the contents with the source's values from index from (oldest is 0) up to, not
+        /// including, index to, converted from the source unit and rounded to the digits.
+        /// </summary>
+        public void CopyFrom(RingBuffer source, int from, int to, UnitId sourceUnit, UnitId targetUnit, int digits)
+        {
+            List<double> values = new List<double>();
+            for (int i = from; i < to; ++i)
+                values.Add(Math.Round(UnitConverter.ConvertValue(source[i], sourceUnit, targetUnit), digits));
+            Clear();
+            AddRange(values);
+        }
+
+        /// <summary>
+        /// Converts every stored value into the new unit, rounded to the digits.
+        /// </summary>
+        public void OnUnitChanged(UnitId oldUnit, UnitId newUnit, int digits)
+        {
+            for (int i = 0; i < m_data.Length; ++i)
+                m_data[i] = Math.Round(UnitConverter.ConvertValue(m_data[i], oldUnit, newUnit), digits);
+        }
+
+        public IEnumerator<double> GetEnumerator()
+        {
+            for (int i = 0; i < MaxSize; ++i)
+                yield return this[i];
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        /// <summary>
+        /// Index 0 is the oldest value once the ring has rolled, else the first slot.
+        /// </summary>
+        private double this[int index]
+        {
+            get { return m_data[((m_count == MaxSize ? m_head : 0) + index) % MaxSize]; }
+        }
+
+        private List<double> Newest(int count)
+        {
+            List<double> values = new List<double>();
+            for (int i = m_count - count; i < m_count; ++i)
+                values.Add(this[i]);
+            return values;
+        }
+
+        private readonly double m_fillValue;
+        private double[] m_data;
+        private int m_head;
+        private int m_count;
+    }
+}
