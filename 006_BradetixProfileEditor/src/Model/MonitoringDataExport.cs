@@ -251,7 +251,7 @@ namespace Bradetix.ProfileEditor.Model
                 case FORMAT_CSV:
                     // Removing CR and LF keeps each field on one line, so a value cannot split its
                     // CSV row.
-                    return String.Format("{0}", data.Replace("\"", "\"\"\"").Replace("\n", "").Replace("\r", ""));
+                    return String.Format("{0}", (data ?? "").Replace("\"", "\"\"\"").Replace("\n", "").Replace("\r", ""));
                 default:
                     return data;
             }

@@ -540,7 +540,7 @@ namespace Bradetix.ProfileEditor.Model
                 // comparison is ordinal and case-sensitive.
                 KeyValuePair<string, string> kv = list.First(delegate(KeyValuePair<string, string> it)
                 {
-                    return it.Key.Equals(key);
+                    return key.Equals(it.Key);
                 });
 
                 return kv.Value;
@@ -565,7 +565,7 @@ namespace Bradetix.ProfileEditor.Model
             {
                 KeyValuePair<string, string> kv = list.First(delegate(KeyValuePair<string, string> it)
                 {
-                    return it.Key.Equals(key);
+                    return key.Equals(it.Key);
                 });
 
                 String s = kv.Value;
