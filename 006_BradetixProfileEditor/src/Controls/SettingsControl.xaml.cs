@@ -3,7 +3,6 @@ using System.Windows;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Bradetix.ProfileEditor.Application.Environment;
 using Bradetix.ProfileEditor.Model;
 using Telerik.Windows.Controls;
 

@@ -183,10 +183,10 @@ namespace Bradetix.ProfileEditor.Controls
 
         private void UpdateTriggerSource()
         {
-            // The curve and the signal and level rows are shown only for a trigger source; for any
+            // The curve and the signal and level rows are shown only for the internal source; for any
             // other source they collapse. The edge and delay rows are not named in the XAML and
             // stay visible either way.
-            Visibility visiblilty = m_triggerConfig.TriggerSource == TriggerSourceEnum.Trigger
+            Visibility visiblilty = m_triggerConfig.TriggerSource == TriggerSourceEnum.Internal
                                         ? Visibility.Visible
                                         : Visibility.Collapsed;
             m_curveGrid.Visibility = visiblilty;
