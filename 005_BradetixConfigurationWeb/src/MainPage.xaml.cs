@@ -37,6 +37,9 @@ namespace Bradetix.ConfigurationWeb {
             // This must come after InitializeComponent, because it writes to the named menu labels
             // and the tab control.
             SetActiveContent(m_tabDevice_Summary);
+            // The monitoring option is applied once here as well, because the change handler
+            // never runs on a device whose option stays off from the start.
+            UpdateMonitoringOption();
         }
 
         /// <summary>

@@ -57,6 +57,9 @@ namespace Bradetix.ConfigurationWeb.Controls
                     case 2:
                         m_singleSettingScreen.Visibility = Visibility.Collapsed;
                         m_doubleSettingScreen.Visibility = Visibility.Visible;
+                        // CollapseAllScreens collapses the second panel on its own, so it is shown
+                        // again here.
+                        m_settingDouble1.Visibility = Visibility.Visible;
                         m_settingSingle.SettingsIndexOnScreen = 0;
                         m_settingDouble0.SettingsIndexOnScreen = 0;
                         m_settingDouble1.SettingsIndexOnScreen = 1;

@@ -2,9 +2,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using Bradetix.ConfigurationWeb.Model.DefinitionModel;
 using Bradetix.ConfigurationWeb.Model;
-using Bradetix.ConfigurationWeb.Resources;
+using Bradetix.ProfileEditor.Resources;
 
 namespace Bradetix.ConfigurationWeb.Controls
 {

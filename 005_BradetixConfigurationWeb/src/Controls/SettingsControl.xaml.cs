@@ -323,10 +323,6 @@ namespace Bradetix.ConfigurationWeb.Controls
         /// <returns> Bool value. </returns>
         private static bool isValueValidH3(ValueId id)
         {
-            // This relies on enum order: every id from VM_MinMaxFreq through VM_FlowCurve is
-            // excluded.
-            if (id >= ValueId.VM_MinMaxFreq && id <= ValueId.VM_FlowCurve)
-                return false;
             switch (id)
             {
                 case ValueId.VM_PressureDiff:

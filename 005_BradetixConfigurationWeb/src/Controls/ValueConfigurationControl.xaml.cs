@@ -4,8 +4,6 @@ using System.Windows.Controls;
 
 using Bradetix.ConfigurationWeb.Model;
 
-using Welvirel.Base.Remoting.Interfaces.Setup;
-
 namespace Bradetix.ConfigurationWeb.Controls
 {
     public partial class ValueConfigurationControl : UserControl

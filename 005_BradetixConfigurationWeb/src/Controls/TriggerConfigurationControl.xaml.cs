@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using System.ComponentModel;
 using Bradetix.ConfigurationWeb.Model;
 using Telerik.Windows.Data;
-using Bradetix.ConfigurationWeb.Util;
 
 namespace Bradetix.ConfigurationWeb.Controls
 {
