@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Windows.Data;
 
 using Bradetix.ConfigurationWeb.Model;
-using Bradetix.ConfigurationWeb.Resources;
+using Bradetix.ProfileEditor.Resources;
 
 namespace Bradetix.ConfigurationWeb
 {

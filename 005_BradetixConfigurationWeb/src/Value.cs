@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Bradetix.ConfigurationWeb.Config.Properties;
 
 namespace Bradetix.ConfigurationWeb
 {

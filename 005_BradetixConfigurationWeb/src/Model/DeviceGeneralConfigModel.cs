@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 
 using Welvirel.Base.Remoting;
 
-using Bradetix.ConfigurationWeb.Resources;
+using Bradetix.ProfileEditor.Resources;
 using Bradetix.ConfigurationWeb.Remoting;
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Threading;
 using Welvirel.Base.Util;
 using Welvirel.Base.Remoting.Interfaces;

@@ -150,7 +150,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
         #region constructors
 
         public DeviceParamRemoteObject()
-            : base((UInt32)InterProcEnum.DEVICE_PARAM)
+            : base((int)RemoteObjectIds.DeviceParameters)
         {
             m_dispatcher = new PropertyChangedSmartDispatcher();
         }

@@ -77,7 +77,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
         #region constructors
 
         public LiveDataRemoteObject()
-            : base((UInt32)InterProcEnum.LIVE_DATA)
+            : base((int)RemoteObjectIds.LiveData)
         {
             m_dispatcher = new PropertyChangedSmartDispatcher();
         }

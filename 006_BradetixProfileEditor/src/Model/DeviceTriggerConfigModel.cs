@@ -7,7 +7,7 @@ namespace Bradetix.ProfileEditor.Model
     /// Default trigger settings for three modes, kept in one array: index 0 is adult, 1 is
     /// pediatric and 2 is high frequency. The properties and reset methods hard-code these indices.
     /// </summary>
-    public class DeviceTriggerConfigModel : INotifyPropertyChanged
+    public partial class DeviceTriggerConfigModel : INotifyPropertyChanged
     {
         #region fields
         private TriggerConfig[] m_triggerConfigs;
@@ -20,6 +20,7 @@ namespace Bradetix.ProfileEditor.Model
             get { return m_triggerConfigs[0]; }
             set
             {
+                OnTriggerConfigAssigned(0, value);
                 // The value must not be null, because Equals is called on it. Assigning a config
                 // equal to the stored one raises no event.
                 if (!value.Equals(m_triggerConfigs[0]))
@@ -35,6 +36,7 @@ namespace Bradetix.ProfileEditor.Model
             get { return m_triggerConfigs[1]; }
             set
             {
+                OnTriggerConfigAssigned(1, value);
                 if (!value.Equals(m_triggerConfigs[1]))
                 {
                     m_triggerConfigs[1] = value;
@@ -48,6 +50,7 @@ namespace Bradetix.ProfileEditor.Model
             get { return m_triggerConfigs[2]; }
             set
             {
+                OnTriggerConfigAssigned(2, value);
                 if (!value.Equals(m_triggerConfigs[2]))
                 {
                     m_triggerConfigs[2] = value;
@@ -86,6 +89,9 @@ namespace Bradetix.ProfileEditor.Model
         public void ResetToDefault()
         {
             ResetMembersToDefault();
+            OnTriggerConfigAssigned(0, m_triggerConfigs[0]);
+            OnTriggerConfigAssigned(1, m_triggerConfigs[1]);
+            OnTriggerConfigAssigned(2, m_triggerConfigs[2]);
 
             NotifyPropertyChanged(PROPERTY_ADULT_TRIGGER);
             NotifyPropertyChanged(PROPERTY_PEDIATRIC_TRIGGER);
@@ -151,6 +157,12 @@ namespace Bradetix.ProfileEditor.Model
             m_triggerConfigs[2].EndTrigger.TriggerEdge = TriggerEdgeEnum.Falling;
             m_triggerConfigs[2].EndTrigger.TriggerDelay = 10;
         }
+
+        /// <summary>
+        /// Called with every config a view assigns, even the instance already held, and with each
+        /// config ResetToDefault writes.
+        /// </summary>
+        partial void OnTriggerConfigAssigned(int index, TriggerConfig value);
 
         private void NotifyPropertyChanged(String propertyName)
         {

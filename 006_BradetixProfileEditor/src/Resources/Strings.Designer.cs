@@ -66,11 +66,29 @@ namespace Bradetix.ProfileEditor.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Sensor H3.
+        /// </summary>
+        public static string DeviceType_Ralmedex_H3 {
+            get {
+                return ResourceManager.GetString("DeviceType_Ralmedex_H3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Sensor H4.
         /// </summary>
         public static string DeviceType_Ralmedex_H4 {
             get {
                 return ResourceManager.GetString("DeviceType_Ralmedex_H4", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sensor H5.
+        /// </summary>
+        public static string DeviceType_Ralmedex_H5 {
+            get {
+                return ResourceManager.GetString("DeviceType_Ralmedex_H5", resourceCulture);
             }
         }
         
