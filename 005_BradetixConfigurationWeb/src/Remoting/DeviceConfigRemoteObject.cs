@@ -1054,7 +1054,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
             DeviceCompanyName = builder.ToString();
 
             serializer.Pop(out readByte);
-            DeviceEthernetIpMode = (EthernetIpModeEnum)readByte;
+            EthernetIpModeEnum ipMode = (EthernetIpModeEnum)readByte;
 
             serializer.Pop(out readUint);
             // Reverses the packing used in Serialize. The uint's bytes, taken in machine order,
@@ -1064,6 +1064,9 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
             serializer.Pop(out readUint);
             DeviceEthernetIpMask = new IPAddress(BitConverter.GetBytes(readUint)).ToString();
+            // The mode comes after the address and mask, because the model's mode setter sends
+            // the model's address and mask with it.
+            DeviceEthernetIpMode = ipMode;
 
             bool readBool;
             serializer.Pop(out readBool);

@@ -113,9 +113,10 @@ namespace Bradetix.ConfigurationWeb.Remoting
             socketEventArg.UserToken = m_socket;
             socketEventArg.RemoteEndPoint = hostEntry;
             socketEventArg.Completed += new EventHandler<SocketAsyncEventArgs>(OnSocketConnectCompleted);
-            m_socket.ConnectAsync(socketEventArg);
-
             SocketState = SocketConnectionStateEnum.Connecting;
+            // False means the call completed at once and raises no Completed event.
+            if (!m_socket.ConnectAsync(socketEventArg))
+                OnSocketConnectCompleted(m_socket, socketEventArg);
         }
 
         /// <summary>
@@ -146,7 +147,8 @@ namespace Bradetix.ConfigurationWeb.Remoting
             SocketAsyncEventArgs socketEventArg = new SocketAsyncEventArgs();
             socketEventArg.SetBuffer(sendData, 0, sendData.Length);
             socketEventArg.Completed += new EventHandler<SocketAsyncEventArgs>(OnSocketSend);
-            m_socket.SendAsync(socketEventArg);
+            if (!m_socket.SendAsync(socketEventArg))
+                OnSocketSend(m_socket, socketEventArg);
         }
 
 
@@ -171,7 +173,8 @@ namespace Bradetix.ConfigurationWeb.Remoting
                 // If ReceiveAsync throws here, the state stays Idle and no receive is pending.
                 try
                 {
-                    ((Socket)e.UserToken).ReceiveAsync(e);
+                    if (!((Socket)e.UserToken).ReceiveAsync(e))
+                        OnSocketReceive(sender, e);
                 }
                 catch (SocketException socketException)
                 {
@@ -187,16 +190,18 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         private void OnSocketReceive(object sender, SocketAsyncEventArgs e)
         {
-            // Every completion adds a sample, failed ones included. After a connect
-            // DataReceivedDate is MinValue, so the first sample is huge and weighs on the average
-            // until eight later ones push it out.
-            double deltaMs = (DateTime.UtcNow - DataReceivedDate).TotalMilliseconds;
-            m_averageDataUpdateRateList.Add(deltaMs);
-            while (m_averageDataUpdateRateList.Count > MAX_DATA_UPDATE_RATE)
+            // Every completion adds a sample, failed ones included, but the first after a connect:
+            // DataReceivedDate is MinValue then, so there is no interval to measure.
+            if (DataReceivedDate != DateTime.MinValue)
             {
-                m_averageDataUpdateRateList.RemoveAt(0);
+                double deltaMs = (DateTime.UtcNow - DataReceivedDate).TotalMilliseconds;
+                m_averageDataUpdateRateList.Add(deltaMs);
+                while (m_averageDataUpdateRateList.Count > MAX_DATA_UPDATE_RATE)
+                {
+                    m_averageDataUpdateRateList.RemoveAt(0);
+                }
+                m_averageDataUpdateRate = m_averageDataUpdateRateList.Average();
             }
-            m_averageDataUpdateRate = m_averageDataUpdateRateList.Average();
 
             LastSocketError = e.SocketError;
             // Zero bytes transferred means the peer closed the connection.
@@ -265,7 +270,8 @@ namespace Bradetix.ConfigurationWeb.Remoting
                 SocketState = SocketConnectionStateEnum.Idle;
 
                 // On passe en écoute de la prochaine paquet.
-                ((Socket)e.UserToken).ReceiveAsync(e);
+                if (!((Socket)e.UserToken).ReceiveAsync(e))
+                    OnSocketReceive(sender, e);
             }
             else
             {
