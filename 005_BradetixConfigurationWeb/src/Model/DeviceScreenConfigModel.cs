@@ -237,6 +237,9 @@ namespace Bradetix.ConfigurationWeb.Model
             // must match the field order set up in InitializeDefaultScreenConfigs.
             case "Graphic3_Chart1":
             case "Graphic3_Chart2":
+               // The device fills the slots on the receiving thread one by one, so until this
+               // screen's last slot has arrived, its own notification brings the whole screen.
+               if (m_remoteObject.Graphic3_Chart2 == null) break;
                changedValues.Add(m_remoteObject.Graphic3_Chart1.Value);
                changedValues.Add(m_remoteObject.Graphic3_Chart2.Value);
                changedUnits.Add(m_remoteObject.Graphic3_Chart1.Unit);
@@ -247,6 +250,7 @@ namespace Bradetix.ConfigurationWeb.Model
 
             case "Graphic4_Chart1":
             case "Graphic4_Chart2":
+               if (m_remoteObject.Graphic4_Chart2 == null) break;
                changedValues.Add(m_remoteObject.Graphic4_Chart1.Value);
                changedValues.Add(m_remoteObject.Graphic4_Chart2.Value);
                changedUnits.Add(m_remoteObject.Graphic4_Chart1.Unit);
@@ -268,6 +272,7 @@ namespace Bradetix.ConfigurationWeb.Model
             // field 1.
             case "Numeric2_Value1":
             case "Numeric2_Value2":
+               if (m_remoteObject.Numeric2_Value2 == null) break;
                changedValues.Add(m_remoteObject.Numeric2_Value1.Value);
                changedValues.Add(m_remoteObject.Numeric2_Value2.Value);
                changedUnits.Add(m_remoteObject.Numeric2_Value1.Unit);
@@ -281,6 +286,7 @@ namespace Bradetix.ConfigurationWeb.Model
             case "Numeric3_Value2":
             case "Numeric3_Value3":
             case "Numeric3_Value4":
+               if (m_remoteObject.Numeric3_Value4 == null) break;
                changedValues.Add(m_remoteObject.Numeric3_Value1.Value);
                changedValues.Add(m_remoteObject.Numeric3_Value2.Value);
                changedValues.Add(m_remoteObject.Numeric3_Value3.Value);
@@ -301,6 +307,7 @@ namespace Bradetix.ConfigurationWeb.Model
             case "Numeric4_Value4":
             case "Numeric4_Value5":
             case "Numeric4_Value6":
+               if (m_remoteObject.Numeric4_Value6 == null) break;
                changedValues.Add(m_remoteObject.Numeric4_Value1.Value);
                changedValues.Add(m_remoteObject.Numeric4_Value2.Value);
                changedValues.Add(m_remoteObject.Numeric4_Value3.Value);
@@ -323,6 +330,7 @@ namespace Bradetix.ConfigurationWeb.Model
             case "Numeric5_Value4":
             case "Numeric5_Value5":
             case "Numeric5_Value6":
+               if (m_remoteObject.Numeric5_Value6 == null) break;
                changedValues.Add(m_remoteObject.Numeric5_Value1.Value);
                changedValues.Add(m_remoteObject.Numeric5_Value2.Value);
                changedValues.Add(m_remoteObject.Numeric5_Value3.Value);
@@ -345,6 +353,7 @@ namespace Bradetix.ConfigurationWeb.Model
             case "Numeric6_Value4":
             case "Numeric6_Value5":
             case "Numeric6_Value6":
+               if (m_remoteObject.Numeric6_Value6 == null) break;
                changedValues.Add(m_remoteObject.Numeric6_Value1.Value);
                changedValues.Add(m_remoteObject.Numeric6_Value2.Value);
                changedValues.Add(m_remoteObject.Numeric6_Value3.Value);
