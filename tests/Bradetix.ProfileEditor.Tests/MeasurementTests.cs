@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -68,6 +69,22 @@ namespace Bradetix.ProfileEditor.Tests
             Assert.Equal(new[] { 2 }, removed);
             Assert.Equal(41, chart.BufferWritePosition);
             Assert.Equal(Samples(11, 41), chart);
+        }
+
+        [Fact]
+        public void TheChartBufferTellsItsReaderOfNewSamplesAndAUnitChange()
+        {
+            MeasurementData flow = new MeasurementData(new Value(ValueId.VM_Flow));
+            List<NotifyCollectionChangedAction> changes = new List<NotifyCollectionChangedAction>();
+            flow.ChartLineSeriesBuffer.CollectionChanged += (s, e) => changes.Add(e.Action);
+
+            flow.AddRange(new List<double> { 60, 120 });
+            Assert.Equal(new[] { NotifyCollectionChangedAction.Reset }, changes);
+            Assert.Equal(new[] { 60.0, 120.0 }, flow.ChartLineSeriesBuffer.Take(2));
+
+            flow.Unit = new Unit(UnitId.units_Flow_lPerS);
+            Assert.Equal(2, changes.Count);
+            Assert.Equal(new[] { 1.0, 2.0 }, flow.ChartLineSeriesBuffer.Take(2));
         }
 
         [Fact]

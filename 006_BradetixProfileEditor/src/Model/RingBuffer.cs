@@ -1,14 +1,16 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 
 namespace Bradetix.ProfileEditor.Model
 {
     /// <summary>
     /// A fixed ring of doubles that overwrites its oldest values. Unwritten slots hold the fill
-    /// value. It enumerates oldest first, so a chart bound to it draws from left to right.
+    /// value. It enumerates oldest first, so a chart bound to it draws from left to right, and
+    /// each public call that changes its contents raises one CollectionChanged Reset.
     /// </summary>
-    public class RingBuffer : IEnumerable<double>
+    public class RingBuffer : IEnumerable<double>, INotifyCollectionChanged
     {
         public class ItemsRemovedEventArgs : EventArgs
         {
@@ -25,11 +27,13 @@ namespace Bradetix.ProfileEditor.Model
         /// </summary>
         public event EventHandler<ItemsRemovedEventArgs> OldestElementRemovedEvent;
 
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
+
         public RingBuffer(int size, double fillValue)
         {
             m_fillValue = fillValue;
             m_data = new double[size];
-            Clear();
+            Fill();
         }
 
         public int MaxSize
@@ -52,6 +56,18 @@ namespace Bradetix.ProfileEditor.Model
 
         public void AddRange(IEnumerable<double> values)
         {
+            Add(values);
+            NotifyCollectionReset();
+        }
+
+        public void Clear()
+        {
+            Fill();
+            NotifyCollectionReset();
+        }
+
+        private void Add(IEnumerable<double> values)
+        {
             int removed = 0;
             foreach (double value in values)
             {
@@ -68,7 +84,7 @@ namespace Bradetix.ProfileEditor.Model
                 handler(this, new ItemsRemovedEventArgs(removed));
         }
 
-        public void Clear()
+        private void Fill()
         {
             for (int i = 0; i < m_data.Length; ++i)
                 m_data[i] = m_fillValue;
@@ -83,8 +99,9 @@ namespace Bradetix.ProfileEditor.Model
         {
             List<double> newest = Newest(Math.Min(m_count, size));
             m_data = new double[size];
-            Clear();
-            AddRange(newest);
+            Fill();
+            Add(newest);
+            NotifyCollectionReset();
         }
 
         /// <summary>
@@ -96,8 +113,9 @@ namespace Bradetix.ProfileEditor.Model
             List<double> values = new List<double>();
             for (int i = from; i < to; ++i)
                 values.Add(Math.Round(UnitConverter.ConvertValue(source[i], sourceUnit, targetUnit), digits));
-            Clear();
-            AddRange(values);
+            Fill();
+            Add(values);
+            NotifyCollectionReset();
         }
 
         /// <summary>
@@ -107,6 +125,7 @@ namespace Bradetix.ProfileEditor.Model
         {
             for (int i = 0; i < m_data.Length; ++i)
                 m_data[i] = Math.Round(UnitConverter.ConvertValue(m_data[i], oldUnit, newUnit), digits);
+            NotifyCollectionReset();
         }
 
         public IEnumerator<double> GetEnumerator()
@@ -126,6 +145,13 @@ namespace Bradetix.ProfileEditor.Model
         private double this[int index]
         {
             get { return m_data[((m_count == MaxSize ? m_head : 0) + index) % MaxSize]; }
+        }
+
+        private void NotifyCollectionReset()
+        {
+            NotifyCollectionChangedEventHandler handler = CollectionChanged;
+            if (handler != null)
+                handler(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         private List<double> Newest(int count)
