@@ -174,7 +174,9 @@ namespace Welvirel.Base.Remoting.Interfaces
 
         public void Pop(byte[] data)
         {
-            for (int i = 0; i < Count; ++i) data[i] = m_data[m_position + i];
+            int count = Math.Min(data.Length, Count);
+            for (int i = 0; i < count; ++i) data[i] = m_data[m_position + i];
+            m_position += count;
         }
 
         public byte[] DumpData()

@@ -34,6 +34,20 @@ namespace Welvirel.Base.Tests
             Assert.Equal(0, serializer.Count);
         }
 
+        [Fact]
+        public void ARawByteReadTakesItsArraysSizeAndLeavesTheRest()
+        {
+            Serializer serializer = new Serializer();
+            serializer.Push(new byte[] { 1, 2, 3 });
+            serializer.Push((ushort)0x1234);
+
+            byte[] raw = new byte[3];
+            serializer.Pop(raw);
+            ushort u16;
+            Assert.Equal(new byte[] { 1, 2, 3 }, raw);
+            Assert.True(serializer.Pop(out u16) && u16 == 0x1234);
+        }
+
         [Theory]
         [InlineData("bool", 0)]
         [InlineData("byte", 0)]
