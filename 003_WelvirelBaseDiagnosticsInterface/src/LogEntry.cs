@@ -142,9 +142,7 @@ namespace Welvirel.Base.Diagnostics.Interfaces
         public LogEntry()
         {
             ThreadId = Thread.CurrentThread.ManagedThreadId.ToString(CultureInfo.InvariantCulture);
-            // The thread's name is not used; this holds the managed thread id formatted with the
-            // current culture, unlike ThreadId which uses the invariant culture.
-            ThreadName = Thread.CurrentThread.ManagedThreadId.ToString();
+            ThreadName = Thread.CurrentThread.Name;
             // Stored in UTC, so loggers must convert if they show local time.
             TimeStamp = DateTime.UtcNow;
         }

@@ -61,20 +61,24 @@ namespace Welvirel.Base.Diagnostics.Interfaces
         /// <param name="logger">the new logger that should be added</param>
         public void AddLogger(LoggerIfc logger)
         {
-            // The Contains check is done outside the lock, so two threads adding the same logger
-            // at once may both add it.
-            if (!m_loggerList.Contains(logger))
+            m_lock.AcquireWriterLock();
+            try
             {
-                m_lock.AcquireWriterLock();
-                m_loggerList.Add(logger);
-                m_lock.ReleaseWriterLock();
+                if (!m_loggerList.Contains(logger))
+                {
+                    m_loggerList.Add(logger);
+                }
+                else
+                {
+                    // A duplicate is reported as a warning entry to the already registered loggers
+                    // instead of throwing.
+                    LogEntry entry = new LogEntry("don't register the same logger twice", "warning", null);
+                    WriteEntry(entry);
+                }
             }
-            else
+            finally
             {
-                // A duplicate is reported as a warning entry to the already registered loggers
-                // instead of throwing.
-                LogEntry entry = new LogEntry("don't register the same logger twice", "warning", null);
-                WriteEntry(entry);
+                m_lock.ReleaseWriterLock();
             }
         }
 
@@ -84,16 +88,22 @@ namespace Welvirel.Base.Diagnostics.Interfaces
         /// <param name="logger">the logger to remove from collection</param>
         public void RemoveLogger(LoggerIfc logger)
         {
-            if (m_loggerList.Contains(logger))
+            m_lock.AcquireWriterLock();
+            try
             {
-                m_lock.AcquireWriterLock();
-                m_loggerList.Remove(logger);
-                m_lock.ReleaseWriterLock();
+                if (m_loggerList.Contains(logger))
+                {
+                    m_loggerList.Remove(logger);
+                }
+                else
+                {
+                    LogEntry entry = new LogEntry("the given logger doesn't exist in the logger collection", "warning", null);
+                    WriteEntry(entry);
+                }
             }
-            else
+            finally
             {
-                LogEntry entry = new LogEntry("the given logger doesn't exist in the logger collection", "warning", null);
-                WriteEntry(entry);
+                m_lock.ReleaseWriterLock();
             }
         }
         #endregion
@@ -106,17 +116,22 @@ namespace Welvirel.Base.Diagnostics.Interfaces
         public void WriteEntry(LogEntry entry)
         {
             // The lock is held while every logger writes, so a slow logger blocks adds, removes
-            // and other writers; an exception from a logger leaves the lock held because there is
-            // no finally.
+            // and other writers; an exception from a logger still releases it.
             m_lock.AcquireReaderLock();
-            foreach (LoggerIfc logger in m_loggerList)
+            try
             {
-                // A logger that calls back into AddLogger or RemoveLogger on this thread re-enters
-                // the monitor and modifies the list during enumeration, which makes the foreach
-                // throw.
-                logger.WriteEntry(entry);
+                foreach (LoggerIfc logger in m_loggerList)
+                {
+                    // A logger that calls back into AddLogger or RemoveLogger on this thread re-enters
+                    // the monitor and modifies the list during enumeration, which makes the foreach
+                    // throw.
+                    logger.WriteEntry(entry);
+                }
             }
-            m_lock.ReleaseReaderLock();
+            finally
+            {
+                m_lock.ReleaseReaderLock();
+            }
         }
         #endregion
     }
