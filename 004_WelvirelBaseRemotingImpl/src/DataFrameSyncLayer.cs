@@ -111,9 +111,9 @@ namespace Welvirel.Base.Remoting.Impl
 				}
 				else
 				{
-					// A byte that breaks the sequence resets the count; an escape byte here does
-					// not restart the count at 1.
-					m_terminationCharCount = 0;
+					// A byte that breaks the sequence resets the count; a third escape byte in a row
+					// keeps the two last escape bytes counted, as both escape characters are the same.
+					m_terminationCharCount = (byteReceived == ESCAPE_CHAR2 && m_terminationCharCount == 2) ? 2 : 0;
 				}
 
 				if (NUMBER_OF_TERMINATION_CHARS == m_terminationCharCount)

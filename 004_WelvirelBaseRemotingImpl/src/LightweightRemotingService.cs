@@ -164,18 +164,17 @@ namespace Welvirel.Base.Remoting.Impl
 		{
 			m_dictionaryLock.AcquireReaderLock();
 
-			// These fields are shared state, so concurrent receives can overwrite each other
-			// between lookup and Call.
-			m_remoteObject = null;
-			m_serializer = serializer;
+			// The object found is kept in a local, so concurrent receives cannot swap each other's
+			// object or data between lookup and call.
+			RemoteObjectIfc remoteObject;
 			
 			// The user-interface dictionary is searched first, so it wins if an id is in both.
-			bool uiAdded = m_uiDictionary.TryGetValue(remoteObjectId, out m_remoteObject);
+			bool uiAdded = m_uiDictionary.TryGetValue(remoteObjectId, out remoteObject);
 
 			bool receiverAdded = false;
 			if (uiAdded == false)
 			{
-				receiverAdded =  m_receiverDictionary.TryGetValue(remoteObjectId, out m_remoteObject);
+				receiverAdded =  m_receiverDictionary.TryGetValue(remoteObjectId, out remoteObject);
 			}
 
 			m_dictionaryLock.ReleaseReaderLock();
@@ -183,9 +182,6 @@ namespace Welvirel.Base.Remoting.Impl
 			// Synchronized the execution to the UI thread
 			if (uiAdded == true)
 			{
-				// The object is copied into a local so the posted callback is not affected by
-				// later changes to the field.
-				RemoteObjectIfc remoteObject = m_remoteObject;
 				m_uiContext.Post(state => remoteObject.OnReceive(serializer), null);
 				return;
 			}
@@ -193,19 +189,9 @@ namespace Welvirel.Base.Remoting.Impl
 			// No synchronization needed, execute on the receiving thread
 			if (receiverAdded == true)
 			{
-				// Runs synchronously on the receiving thread through the shared fields set above.
-				Call(null);
+				remoteObject.OnReceive(serializer);
 				return;
 			}
-		}
-
-		/// <summary>
-		/// Calls the remote function.
-		/// </summary>
-		/// <param name="state">The state to be used</param>
-		private void Call(object state)
-		{
-			m_remoteObject.OnReceive(m_serializer);
 		}
 
 		/// <summary>
@@ -236,9 +222,6 @@ namespace Welvirel.Base.Remoting.Impl
 		}
 		#endregion
 		
-		RemoteObjectIfc m_remoteObject;
-		Serializer m_serializer;
-
         ReaderWriterLock m_dictionaryLock;
         Dictionary<int, RemoteObjectIfc> m_uiDictionary;
 		Dictionary<int, RemoteObjectIfc> m_receiverDictionary;

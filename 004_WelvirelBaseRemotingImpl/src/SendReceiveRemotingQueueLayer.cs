@@ -60,9 +60,6 @@ namespace Welvirel.Base.Remoting.Impl
 		DataFrameQueue m_receiveQueue = new DataFrameQueue(MAX_RECEIVEQUEUE_SIZE);
 		DataFrameQueue m_sendQueue = new DataFrameQueue(MAX_SENDQUEUE_SIZE);
 
-		DataFrame m_sendDataFrame;
-		DataFrame m_receiveDataFrame;
-
 		#region Functions/events
 
 		/// <summary>
@@ -160,11 +157,8 @@ namespace Welvirel.Base.Remoting.Impl
 				return;
 		
             // The caller's array is wrapped directly; changing it before ProceedSend runs changes
-            // what is sent.
-            m_sendDataFrame = new DataFrame(sendData);
-			m_sendQueue.Enqueue(m_sendDataFrame);
-            // The field is cleared at once so it never holds a frame between calls.
-            m_sendDataFrame = null;
+            // what is sent. The frame stays local, so concurrent senders each queue their own.
+			m_sendQueue.Enqueue(new DataFrame(sendData));
         }
 
 		/// <summary>
@@ -177,9 +171,7 @@ namespace Welvirel.Base.Remoting.Impl
 			if (m_upperLevelReceiver == null)
 				return;
 
-            m_receiveDataFrame = new DataFrame(receivedBytes);
-            m_receiveQueue.Enqueue(m_receiveDataFrame);
-            m_receiveDataFrame = null;
+            m_receiveQueue.Enqueue(new DataFrame(receivedBytes));
         }
 		#endregion
 	}

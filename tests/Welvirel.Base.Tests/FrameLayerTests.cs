@@ -28,13 +28,14 @@ namespace Welvirel.Base.Tests
             layer.UpperLevelReceiver = upper;
 
             // The first frame holds broken markers and its own marker is split over the two calls;
-            // the second call also holds the whole second frame.
+            // the second call also holds the whole second frame, and a third whose last byte is an escape.
             layer.OnDataReceived(new byte[] { 0x5C, 1, 0x5C, 0x7E, 2, 0x5C });
-            layer.OnDataReceived(new byte[] { 0x5C, 0x7E, 4, 0x5C, 0x5C, 0x7E, 9 });
+            layer.OnDataReceived(new byte[] { 0x5C, 0x7E, 4, 0x5C, 0x5C, 0x7E, 9, 0x5C, 0x5C, 0x5C, 0x7E });
 
-            Assert.Equal(2, upper.Received.Count);
+            Assert.Equal(3, upper.Received.Count);
             Assert.Equal(new byte[] { 0x5C, 1, 0x5C, 0x7E, 2 }, upper.Received[0]);
             Assert.Equal(new byte[] { 4 }, upper.Received[1]);
+            Assert.Equal(new byte[] { 9, 0x5C }, upper.Received[2]);
         }
 
         #endregion

@@ -30,6 +30,25 @@ namespace Welvirel.Base.Tests
         }
 
         /// <summary>
+        /// Counts the frames that carry its own id as their value and those that carry another.
+        /// </summary>
+        private class CountingRemoteObject : RemoteObjectAbs
+        {
+            public int Own, Foreign;
+
+            public CountingRemoteObject(int uniqueId) : base(uniqueId) { }
+
+            protected override bool Serialize(Serializer serializer) { return true; }
+
+            protected override void Deserialize(Serializer serializer)
+            {
+                int value;
+                if (serializer.Pop(out value) && value == UniqueId) Interlocked.Increment(ref Own);
+                else Interlocked.Increment(ref Foreign);
+            }
+        }
+
+        /// <summary>
         /// Holds posted callbacks until the test runs them, as a UI dispatcher would.
         /// </summary>
         private class QueuingContext : SynchronizationContext
@@ -59,6 +78,24 @@ namespace Welvirel.Base.Tests
             Assert.Equal(0x12345678, target.Received);
             Assert.Null(other.Received);
             Assert.Empty(context.Posts);
+        }
+
+        [Fact]
+        public void FramesReceivedOnTwoThreadsAtOnceEachReachTheirOwnObject()
+        {
+            LightweightRemotingService service = new LightweightRemotingService(null);
+            CountingRemoteObject seven = new CountingRemoteObject(7);
+            CountingRemoteObject eight = new CountingRemoteObject(8);
+            service.Add(seven, ThreadOption.Receiver);
+            service.Add(eight, ThreadOption.Receiver);
+            const int frames = 200000;
+
+            Thread other = new Thread(() => { for (int i = 0; i < frames; i++) service.OnDataReceived(new byte[] { 0, 0, 0, 8, 0, 0, 0, 8 }); });
+            other.Start();
+            for (int i = 0; i < frames; i++) service.OnDataReceived(new byte[] { 0, 0, 0, 7, 0, 0, 0, 7 });
+            other.Join();
+
+            Assert.Equal(new[] { frames, 0, frames, 0 }, new[] { seven.Own, seven.Foreign, eight.Own, eight.Foreign });
         }
 
         [Fact]
