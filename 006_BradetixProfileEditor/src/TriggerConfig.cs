@@ -44,6 +44,10 @@ namespace Bradetix.ProfileEditor
             {
                 if (value != m_startTrigger)
                 {
+                    if (m_startTrigger != null)
+                    {
+                        m_startTrigger.PropertyChanged -= OnTriggerChanged;
+                    }
                     m_startTrigger = value;
                     // This subscription is what forwards the point's own changes. The value must
                     // not be null, or this line throws.
@@ -64,6 +68,10 @@ namespace Bradetix.ProfileEditor
             {
                 if (value != m_endTrigger)
                 {
+                    if (m_endTrigger != null)
+                    {
+                        m_endTrigger.PropertyChanged -= OnTriggerChanged;
+                    }
                     m_endTrigger = value;
                     m_endTrigger.PropertyChanged += OnTriggerChanged;
                     NotifyPropertyChanged("EndTrigger");

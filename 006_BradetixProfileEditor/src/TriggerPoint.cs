@@ -221,7 +221,7 @@ namespace Bradetix.ProfileEditor
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return TriggerSignal.GetHashCode() ^ TriggerLevel.GetHashCode() ^ TriggerEdge.GetHashCode() ^ TriggerDelay.GetHashCode();
         }
 
         private void NotifyPropertyChanged(String info)

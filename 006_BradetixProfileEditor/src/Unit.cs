@@ -133,7 +133,7 @@ namespace Bradetix.ProfileEditor
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return UnitId.GetHashCode();
         }
 
         #region Change Notification

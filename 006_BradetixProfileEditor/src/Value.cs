@@ -372,8 +372,7 @@ namespace Bradetix.ProfileEditor
                         ValueId == ValueId.VM_RawADCUSBIn ||
                         ValueId == ValueId.VM_RawADC3_3VdPFlow ||
                         ValueId == ValueId.VM_RawPAmbient ||
-                        ValueId == ValueId.VM_RawADCtAmbient ||
-                        ValueId == ValueId.VM_PressDiffFlow)
+                        ValueId == ValueId.VM_RawADCtAmbient)
                 {
                     // Raw readings and raw ADC channels are offered only as unconverted raw
                     // counts.

@@ -30,6 +30,16 @@ namespace Bradetix.ProfileEditor.Tests
             });
         }
 
+        [Fact]
+        public void ATrendPointIsTheMeanOfEverySampleSinceTheLastPoint()
+        {
+            MeasurementData flow = new MeasurementData(new Value(ValueId.VM_Flow));
+            // One 40-sample batch, as AddRange documents it.
+            flow.AddRange(Enumerable.Repeat(2.0, 40).ToList());
+
+            Assert.Equal(2.0, flow.ChartTrendingIndicatorBuffer.First());
+        }
+
         [Theory]
         [InlineData(ValueId.VM_PeakPressure, 10.0, UnitId.units_Pressure_cmH2O, "10.2")]
         [InlineData(ValueId.VM_Flow, 30.0, UnitId.units_Flow_lPerS, "0.500")]
@@ -143,6 +153,23 @@ namespace Bradetix.ProfileEditor.Tests
 
             Assert.Contains("Sensor H4 Testreport", text);
             Assert.Contains(flowRow, text);
+        }
+
+        [Fact]
+        public void TheExcelExportWritesNumbersWithAPointUnderADecimalCommaCulture()
+        {
+            string text = Fresh.Run(() =>
+            {
+                CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+                comma.NumberFormat.NumberDecimalSeparator = ",";
+                comma.NumberFormat.NumberGroupSeparator = ".";
+                CultureInfo.CurrentCulture = comma;
+                DeviceModel.Instance.DeviceMeasurementData.Flow.AddRange(new List<double> { 1, 2 });
+                Type exporter = typeof(DeviceModel).Assembly.GetType("Bradetix.ProfileEditor.Model.MonitoringDataExport", true);
+                return exporter.GetMethod("ExportMonitoringDataToExcel").Invoke(null, null).ToString();
+            });
+
+            Assert.Contains("<Cell><Data ss:Type=\"String\">l/min</Data></Cell>\r\n<Cell><Data ss:Type=\"Number\">2.0</Data></Cell>", text);
         }
 
         [Fact]

@@ -25,6 +25,20 @@ namespace Bradetix.ProfileEditor.Tests
         }
 
         [Fact]
+        public void AUnitIsFoundInAHashSetByItsId()
+        {
+            HashSet<Unit> units = new HashSet<Unit> { new Unit(UnitId.units_Volume_l) };
+
+            Assert.Contains(new Unit(UnitId.units_Volume_l), units);
+        }
+
+        [Fact]
+        public void TheCompensatedFlowPressureIsOfferedInMbar()
+        {
+            Assert.Equal(UnitId.units_Pressure_mbar, Assert.Single(new Value(ValueId.VM_PressDiffFlow).ValidUnits).UnitId);
+        }
+
+        [Fact]
         public void TheTriggerLevelRangeFollowsTheSignal()
         {
             TriggerPoint start = new DeviceTriggerConfigModel().TriggerConfigAdult.StartTrigger;

@@ -287,6 +287,7 @@ namespace Bradetix.ProfileEditor.Model
         {
             m_value = m_min = m_max = m_average = double.NaN;
             m_trendingIndicatorValue = 0;
+            m_trendingIndicatorCount = 0;
             m_liveDataLoggingBuffer.Clear();
             m_chartTrendIndicatorBuffer.Clear();
             m_chartLineSeriesBuffer.Clear();
@@ -361,6 +362,7 @@ namespace Bradetix.ProfileEditor.Model
                     // The trend sum uses samples rounded in the live-data unit and not converted,
                     // so trend points stay in that unit whatever Unit is set to.
                     m_trendingIndicatorValue += Math.Round(list[i], GetNumberOfDigits(GetLiveDataUnit()));
+                    m_trendingIndicatorCount++;
                     // Chart points are converted to the configured unit and rounded to its display
                     // digits before storing, e.g. 12.3456 with 1 digit stores 12.3.
                     myList.Add(Math.Round(GetValueAsConfiguredUnit(list[i]), GetNumberOfDigits(Unit.UnitId)));
@@ -456,12 +458,13 @@ namespace Bradetix.ProfileEditor.Model
             // This is checked once per call, after the whole batch. A trend point is added only
             // when the running count lands exactly on a multiple of 20, so batch sizes that step
             // over those multiples add no point. While paused, no point is added and the trend sum
-            // is not grown.
+            // is not grown. The point is the mean of every sample summed since the last one.
             if (!m_pausePanelUpdates && ((m_statisticsCounter % 20) == 0))
             {
-                m_trendingIndicatorValue = m_trendingIndicatorValue / 20d;
+                m_trendingIndicatorValue = m_trendingIndicatorValue / m_trendingIndicatorCount;
                 m_chartTrendIndicatorBuffer.AddData(m_trendingIndicatorValue);
                 m_trendingIndicatorValue = 0.0;
+                m_trendingIndicatorCount = 0;
             }
         }
         #endregion Methods
@@ -846,6 +849,7 @@ namespace Bradetix.ProfileEditor.Model
         private double m_max;
         private double m_average;
         private double m_trendingIndicatorValue;
+        private int m_trendingIndicatorCount;
         private bool m_pausePanelUpdates;
     }
 }

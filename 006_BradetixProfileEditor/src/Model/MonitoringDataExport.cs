@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Bradetix.ProfileEditor.Model
 {
@@ -236,13 +237,14 @@ namespace Bradetix.ProfileEditor.Model
             switch (format)
             {
                 case FORMAT_XML:
-                    double result;
-                    // Double.TryParse uses the current culture, so whether "1,5" counts as a
-                    // number depends on the machine's settings. Labels, "[fill out]" and empty
-                    // strings fail the parse and become String cells.
-                    if (Double.TryParse(data, out result))
+                    decimal result;
+                    // The text is read in the current culture, as the values were formatted, and
+                    // a Number cell holds it in the invariant form the format requires; decimal
+                    // keeps the shown digits, so "2,0" is written as 2.0. Labels, "[fill out]"
+                    // and empty strings fail the parse and become String cells.
+                    if (Decimal.TryParse(data, out result))
                     {
-                        return String.Format("<Cell><Data ss:Type=\"Number\">{0}</Data></Cell>", data);
+                        return String.Format("<Cell><Data ss:Type=\"Number\">{0}</Data></Cell>", result.ToString(CultureInfo.InvariantCulture));
                     }
                     else
                     {
