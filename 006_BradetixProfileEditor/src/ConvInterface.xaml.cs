@@ -70,10 +70,9 @@ namespace Bradetix.ProfileEditor
       var textBox = sender as TextBox;
       if (textBox != null)
       {
-        // The text is pushed to the model on every change, before it is checked.
-        textBox.GetBindingExpression(TextBox.TextProperty).UpdateSource();
-        // This check clears the error text, so it must run before the mask check or the mask
-        // message would be lost.
+        // The bindings are Explicit, so only the checks below write a text to the model, and only
+        // a valid one; Escape and Cancel reload the last valid text. This check clears the error
+        // text, so it must run before the mask check or the mask message would be lost.
         this.VerifyEthernetIpMask();
         this.VerifyEthernetSubnetMask();
       }

@@ -41,10 +41,10 @@ namespace Bradetix.ProfileEditor
 
     private void UpdateDisplayOffEnabled()
 		{
-      // Display-off settings depend on dimming: the checkbox follows the dimming checkbox's
-      // enabled state. Its timeout is enabled only while display off is checked.
-      this.checkboxDisplayOffEnabled.IsEnabled = this.checkboxDisplayDimmingEnabled.IsEnabled;
-			this.comboBoxDisplayOffTimeout.IsEnabled = this.checkboxDisplayOffEnabled.IsChecked == true ? true : false;
+      // Display-off settings depend on dimming: the checkbox is enabled only while dimming is on
+      // in the model. Its timeout is enabled only while display off is also enabled and checked.
+      this.checkboxDisplayOffEnabled.IsEnabled = DeviceModel.Instance.DeviceGeneralConfig.DisplayDimmingEnabled;
+			this.comboBoxDisplayOffTimeout.IsEnabled = this.checkboxDisplayOffEnabled.IsEnabled && this.checkboxDisplayOffEnabled.IsChecked == true ? true : false;
 		}
 
     #endregion

@@ -6,7 +6,7 @@ namespace Bradetix.ProfileEditor.Controls
     public partial class MeasurementControl : UserControl
     {
         public static readonly DependencyProperty InspWithProperty =
-            DependencyProperty.Register("InspWith",
+            DependencyProperty.Register("InspWidth",
                                         typeof(double),
                                         typeof(MeasurementControl),
                                         new PropertyMetadata(50.0d, OnInspWithChanged));

@@ -34,7 +34,7 @@ namespace Bradetix.ProfileEditor.Controls
             {
                 // A config that Equals the current one is not applied again, so nothing is rebound
                 // or redrawn and the subscription stays as it is.
-                if (!value.Equals(m_triggerConfig))
+                if (!Equals(value, m_triggerConfig))
                 {
                     // The bindings in the XAML all start at TriggerConfig, and the DataContext is
                     // this control, which raises no change notification for this property.
@@ -153,11 +153,11 @@ namespace Bradetix.ProfileEditor.Controls
                     sourceTextBox.GetBindingExpression(TextBox.TextProperty).UpdateSource();
                 }
             }
-            else if (e.Key == Key.Back)
+            else if (e.Key == Key.Escape)
             {
-                // Backspace rebinds the whole control, so every bound field is reloaded from the
-                // config. Any text in the other boxes that has not yet been written back is
-                // replaced by the stored value.
+                // Escape rebinds the whole control, so every bound field is reloaded from the
+                // config. Any text in the boxes that has not yet been written back is replaced by
+                // the stored value.
                 DataContext = null;
                 DataContext = this;
             }
@@ -184,9 +184,9 @@ namespace Bradetix.ProfileEditor.Controls
         private void UpdateTriggerSource()
         {
             // The curve and the signal and level rows are shown only for the internal source; for any
-            // other source they collapse. The edge and delay rows are not named in the XAML and
-            // stay visible either way.
-            Visibility visiblilty = m_triggerConfig.TriggerSource == TriggerSourceEnum.Internal
+            // other source, or with no config, they collapse. The edge and delay rows are not named
+            // in the XAML and stay visible either way.
+            Visibility visiblilty = IsConfigDefined && m_triggerConfig.TriggerSource == TriggerSourceEnum.Internal
                                         ? Visibility.Visible
                                         : Visibility.Collapsed;
             m_curveGrid.Visibility = visiblilty;
