@@ -181,6 +181,7 @@ namespace Bradetix.Stubs
         private volatile TcpClient m_client;
         private volatile bool m_running;
         private volatile bool m_paused;
+        private volatile bool m_splitFrames;
         private long m_sample;
 
         #endregion
@@ -225,6 +226,8 @@ namespace Bradetix.Stubs
         public bool ClientConnected { get { return m_client != null; } }
         /// <summary>While true, no frames are written (the connection stays open).</summary>
         public bool Paused { get { return m_paused; } set { m_paused = value; } }
+        /// <summary>While true, each frame goes out in two writes 20 ms apart, as TCP may deliver it in pieces.</summary>
+        public bool SplitFrames { get { return m_splitFrames; } set { m_splitFrames = value; } }
         /// <summary>The last option command (1 Oxygen, 2 Monitoring, 3 TSI4000, 4 FlowLab) and its code; 0 before any.</summary>
         public ushort LastCommand { get; private set; }
         public short LastCommandCode { get; private set; }
@@ -278,12 +281,19 @@ namespace Bradetix.Stubs
                 reader.Start();
                 try
                 {
-                    // One Write of one whole frame every 100 ms, paced against a clock.
+                    // One Write of one whole frame every 100 ms (two with SplitFrames), paced against a clock.
                     System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
                     long next = 0;
                     while (m_running && reader.IsAlive)
                     {
-                        if (!m_paused) stream.Write(BuildFrame(), 0, FRAME_SIZE);
+                        if (!m_paused && m_splitFrames)
+                        {
+                            byte[] frame = BuildFrame();
+                            stream.Write(frame, 0, 300);
+                            Thread.Sleep(20);
+                            stream.Write(frame, 300, FRAME_SIZE - 300);
+                        }
+                        else if (!m_paused) stream.Write(BuildFrame(), 0, FRAME_SIZE);
                         next += FRAME_INTERVAL_MS;
                         long wait = next - clock.ElapsedMilliseconds;
                         if (wait > 0) Thread.Sleep((int)wait);

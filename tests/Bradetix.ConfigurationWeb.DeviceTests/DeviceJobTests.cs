@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -246,6 +247,44 @@ namespace Bradetix.ConfigurationWeb.DeviceTests
             // the first connect the frames queued while the code is compiled push out any early sample.)
             Until(() => On(() => m_link.Delays.Count) >= ticks + 10, 10, "ten quality ticks");
             Assert.All(On(() => m_link.Delays.Skip(ticks).Take(10).ToList()), delay => Assert.InRange(delay, 0.0, 1000.0));
+        }
+
+        [Fact]
+        public void LiveValuesKeepComingWhenEachFrameArrivesInTwoPieces()
+        {
+            MeasurementData flow = m_model.DeviceMeasurementData.Flow;
+            Until(() => On(() => flow.Value) != "--", 10, "a flow value");
+            m_device.SplitFrames = true;
+            try
+            {
+                // A few split frames first, so the value read below is one of theirs.
+                Thread.Sleep(300);
+                string value = On(() => flow.Value);
+                Until(() => On(() => flow.Value) != value, 5, "a new flow value from split frames");
+            }
+            finally
+            {
+                m_device.SplitFrames = false;
+            }
+        }
+
+        [Fact]
+        public void ASocketClosedWithAReceivePendingStaysReset()
+        {
+            // The stand-in serves the model's link, so this connection waits in its backlog and
+            // no frame reaches it: its first receive stays pending.
+            SocketConnection socket = new SocketConnection(null);
+            socket.ConnectAsync();
+            Until(() => socket.SocketState == SocketConnection.SocketConnectionStateEnum.Idle, 5, "the connect");
+            // The state changes reach the handler on the dispatcher.
+            List<SocketConnection.SocketConnectionStateEnum> states = new List<SocketConnection.SocketConnectionStateEnum>();
+            socket.SocketStateChanged += (s, state) => states.Add(state);
+
+            socket.CloseSocket();
+
+            Thread.Sleep(500);
+            Assert.Equal(new[] { SocketConnection.SocketConnectionStateEnum.Initialized }, On(() => states.ToList()));
+            Assert.Equal((SocketConnection.SocketConnectionStateEnum.Initialized, SocketError.NotConnected), (socket.SocketState, socket.LastSocketError));
         }
 
         private static string Row(MeasurementData data)

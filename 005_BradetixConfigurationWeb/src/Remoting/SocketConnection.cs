@@ -127,9 +127,12 @@ namespace Bradetix.ConfigurationWeb.Remoting
         {
             if (m_socket != null)
             {
-                m_socket.Close();
-                m_socket.Dispose();
+                // Cleared before the close, so the receive that the close aborts finds its socket
+                // gone and leaves the reset below as it is.
+                Socket socket = m_socket;
                 m_socket = null;
+                socket.Close();
+                socket.Dispose();
                 SocketClosedEvent.Set();
                 SocketState = SocketConnectionStateEnum.Initialized;
                 LastSocketError = SocketError.NotConnected;
@@ -170,7 +173,8 @@ namespace Bradetix.ConfigurationWeb.Remoting
                 e.Completed += new EventHandler<SocketAsyncEventArgs>(OnSocketReceive);
                 DataReceivedDate = DateTime.MinValue;
                 DataReceivedEvent.Reset();
-                // If ReceiveAsync throws here, the state stays Idle and no receive is pending.
+                // If ReceiveAsync throws here, no receive is pending; on a socket that is still
+                // this connection's, that is reported as Error.
                 try
                 {
                     if (!((Socket)e.UserToken).ReceiveAsync(e))
@@ -180,6 +184,11 @@ namespace Bradetix.ConfigurationWeb.Remoting
                 {
                     // Lorsque le STM arrete le socket
                     // c'est généralement ici que c'est capté.
+                    if (e.UserToken == m_socket)
+                    {
+                        LastSocketError = socketException.SocketErrorCode;
+                        SocketState = SocketConnectionStateEnum.Error;
+                    }
                 }
             }
             else
@@ -190,8 +199,25 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         private void OnSocketReceive(object sender, SocketAsyncEventArgs e)
         {
-            // Every completion adds a sample, failed ones included, but the first after a connect:
-            // DataReceivedDate is MinValue then, so there is no interval to measure.
+            // A receive still pending when CloseSocket ran completes afterwards, aborted, on a
+            // socket that is no longer this connection's; it changes nothing.
+            if (e.UserToken != m_socket)
+            {
+                return;
+            }
+
+            // A frame may come in several pieces: the receive goes on into the rest of the buffer
+            // until all 1024 bytes are in, so only whole frames are timed and parsed.
+            if (e.SocketError == SocketError.Success && e.BytesTransferred > 0 && e.Offset + e.BytesTransferred < e.Buffer.Length)
+            {
+                e.SetBuffer(e.Offset + e.BytesTransferred, e.Buffer.Length - e.Offset - e.BytesTransferred);
+                if (!((Socket)e.UserToken).ReceiveAsync(e))
+                    OnSocketReceive(sender, e);
+                return;
+            }
+
+            // Every completion that gets here adds a sample, failed ones included, but the first
+            // after a connect: DataReceivedDate is MinValue then, so there is no interval to measure.
             if (DataReceivedDate != DateTime.MinValue)
             {
                 double deltaMs = (DateTime.UtcNow - DataReceivedDate).TotalMilliseconds;
@@ -211,9 +237,10 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
                 byte[] receivedBytes = new byte[1024];
 
-                // Copies the whole 1024-byte buffer whatever BytesTransferred is. Parsing assumes
-                // one receive holds one complete frame at fixed offsets.
-                Array.Copy(e.Buffer, e.Offset, receivedBytes, 0, 1024);
+                // The buffer now holds one complete frame; parsing reads it at fixed offsets, and
+                // the next receive starts again at the front of the buffer.
+                Array.Copy(e.Buffer, 0, receivedBytes, 0, 1024);
+                e.SetBuffer(0, e.Buffer.Length);
 
                 // Used byte ranges are 0–43, 100–351, 400–454, 500–597 and 650–821, and the gaps
                 // are skipped. The receiver gets the five blocks in this order.
