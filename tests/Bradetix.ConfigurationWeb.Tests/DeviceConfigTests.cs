@@ -54,6 +54,52 @@ namespace Bradetix.ConfigurationWeb.Tests
         }
 
         [Fact]
+        public void AnEditSetBackToTheDeviceValueBeforeTheSendIsNotSent()
+        {
+            Rig rig = new Rig();
+
+            On(() =>
+            {
+                rig.General.GasType = GasTypeEnum.N2;
+                rig.General.GasType = GasTypeEnum.Air;
+            });
+
+            Assert.Empty(rig.Drain());
+        }
+
+        [Fact]
+        public void OwnerNameAndCompanyEditedBeforeOneSendAreBothSent()
+        {
+            Rig rig = new Rig();
+
+            On(() =>
+            {
+                rig.General.OwnerName = "Max Mustermann";
+                rig.General.CompanyName = "Lab";
+            });
+
+            List<string> sent = rig.Drain();
+            sent.Sort();
+            Assert.Equal(new[] { Hex("00000005 00000FA9 00", "Lab", 20), Hex("00000005 00000FA9 01", "Max Mustermann", 20) }, sent);
+        }
+
+        [Fact]
+        public void BaseFlowEnabledAndValueEditedBeforeOneSendAreBothSent()
+        {
+            Rig rig = new Rig();
+
+            On(() =>
+            {
+                rig.General.BaseFlowEnabled = true;
+                rig.General.BaseFlowValue = 2.5f;
+            });
+
+            List<string> sent = rig.Drain();
+            sent.Sort();
+            Assert.Equal(new[] { Hex("00000005 00000FB3 00 01"), Hex("00000005 00000FB3 01 40200000") }, sent);
+        }
+
+        [Fact]
         public void ADeviceConfigReportFillsTheModelAndIsNotSentBack()
         {
             Rig rig = new Rig();

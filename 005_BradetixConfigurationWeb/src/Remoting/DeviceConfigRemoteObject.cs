@@ -586,7 +586,9 @@ namespace Bradetix.ConfigurationWeb.Remoting
         public void SendScaleXAxis(XAxisScaleEnum newValue)
         {
             // Compares with the last value read from the device, not with anything already queued.
-            // An edit is dropped only when it matches the device's value.
+            // An edit that matches the device's value is not queued, and an earlier edit of the
+            // same setting still waiting in the queue is dropped, so a revert is not lost.
+            m_dataToSendDictionary.Remove(VM_SCALE_X_AXIS);
             if (newValue != DeviceScaleXAxis)
             {
                 AddDataToSendQueue(VM_SCALE_X_AXIS, newValue);
@@ -597,6 +599,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendAnalogOut1ValueModelId(AnalogOutValueModelIdEnum newValue)
         {
+            m_dataToSendDictionary.Remove(VM_ANALOG_OUT1_VALUEMODEL_ID);
             if (newValue != DeviceAnalogOut1ValueModelId)
             {
                 AddDataToSendQueue(VM_ANALOG_OUT1_VALUEMODEL_ID, newValue);
@@ -607,6 +610,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendAnalogOut2ValueModelId(AnalogOutValueModelIdEnum newValue)
         {
+            m_dataToSendDictionary.Remove(VM_ANALOG_OUT2_VALUEMODEL_ID);
             if (newValue != DeviceAnalogOut2ValueModelId)
             {
                 AddDataToSendQueue(VM_ANALOG_OUT2_VALUEMODEL_ID, newValue);
@@ -616,10 +620,15 @@ namespace Bradetix.ConfigurationWeb.Remoting
         private const uint VM_OWNER_DETAILS = 0x0FA9;
         private const byte OWNER_DETAILS_COMPANY = 0x00;
         private const byte OWNER_DETAILS_NAME = 0x01;
+        // Name and company wait in the queue under keys of their own, the detail type in the upper
+        // half; Serialize sends both under VM_OWNER_DETAILS.
+        private const uint QUEUE_OWNER_DETAILS_COMPANY = VM_OWNER_DETAILS | ((uint)OWNER_DETAILS_COMPANY << 16);
+        private const uint QUEUE_OWNER_DETAILS_NAME = VM_OWNER_DETAILS | ((uint)OWNER_DETAILS_NAME << 16);
 
         public void SendOwnerName(string newOwnerName)
         {
             // newOwnerName must not be null, since Equals is called on it.
+            m_dataToSendDictionary.Remove(QUEUE_OWNER_DETAILS_NAME);
             if (!newOwnerName.Equals(DeviceOwnerName))
             {
                 List<object> datalist = new List<object>();
@@ -628,18 +637,19 @@ namespace Bradetix.ConfigurationWeb.Remoting
                 // shared key.
                 datalist.Add(OWNER_DETAILS_NAME);
                 datalist.Add(newOwnerName);
-                AddDataToSendQueue(VM_OWNER_DETAILS, datalist);
+                AddDataToSendQueue(QUEUE_OWNER_DETAILS_NAME, datalist);
             }
         }
 
         public void SendOwnerCompany(string newCompanyName)
         {
+            m_dataToSendDictionary.Remove(QUEUE_OWNER_DETAILS_COMPANY);
             if (!newCompanyName.Equals(DeviceCompanyName))
             {
                 List<object> datalist = new List<object>();
                 datalist.Add(OWNER_DETAILS_COMPANY);
                 datalist.Add(newCompanyName);
-                AddDataToSendQueue(VM_OWNER_DETAILS, datalist);
+                AddDataToSendQueue(QUEUE_OWNER_DETAILS_COMPANY, datalist);
             }
         }
 
@@ -651,6 +661,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
         {
             // A change in any one of the three values sends all three together under the mode key.
             // Both strings must not be null, since Equals is called on them.
+            m_dataToSendDictionary.Remove(VM_ETHERNET_IP_MODE);
             if ((newMode != DeviceEthernetIpMode) ||
                 (!newIpAddr.Equals(DeviceEthernetIpAddr)) ||
                 (!newIpMask.Equals(DeviceEthernetIpMask)))
@@ -668,6 +679,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendScreenRotationLocked(Boolean newValue)
         {
+            m_dataToSendDictionary.Remove(VM_SCREEN_ROTATION_LOCKED);
             if (newValue != DeviceScreenRotationLocked)
             {
                 AddDataToSendQueue(VM_SCREEN_ROTATION_LOCKED, newValue);
@@ -678,6 +690,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendPressureCompensationType(SensorPressureCompensationTypeEnum newValue)
         {
+            m_dataToSendDictionary.Remove(VM_PRESSURE_COMPENSATION_TYPE);
             if (newValue != DevicePressureCompensationType)
             {
                 AddDataToSendQueue(VM_PRESSURE_COMPENSATION_TYPE, newValue);
@@ -688,6 +701,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendFilterType(FilterTypeEnum newValue)
         {
+            m_dataToSendDictionary.Remove(VM_FILTER_TYPE);
             if (newValue != DeviceFilterType)
             {
                 AddDataToSendQueue(VM_FILTER_TYPE, newValue);
@@ -698,6 +712,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendTriggerMode(TriggerModeEnum newValue)
         {
+            m_dataToSendDictionary.Remove(VM_TRIGGER_MODE);
             if (newValue != DeviceTriggerMode)
             {
                 AddDataToSendQueue(VM_TRIGGER_MODE, newValue);
@@ -708,6 +723,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendGasType(GasTypeEnum newGasType)
         {
+            m_dataToSendDictionary.Remove(VM_GAS_TYPE);
             if (newGasType != DeviceGasType)
             {
                 AddDataToSendQueue(VM_GAS_TYPE, newGasType);
@@ -717,6 +733,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
         private const uint VM_VOLUME_STANDARD = 0x0FAB;
         public void SendVolumeStandard(VolumeStandardEnum newValue)
         {
+            m_dataToSendDictionary.Remove(VM_VOLUME_STANDARD);
             if (newValue != DeviceVolumeStandard)
             {
                 AddDataToSendQueue(VM_VOLUME_STANDARD, newValue);
@@ -727,6 +744,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendGasTypeOxygenConcentration(float newValue)
         {
+            m_dataToSendDictionary.Remove(VM_GAS_TYPE_OXYGENCONCENTRATION);
             if (newValue != DeviceGasTypeOxygenConcentration)
             {
                 AddDataToSendQueue(VM_GAS_TYPE_OXYGENCONCENTRATION, newValue);
@@ -737,6 +755,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendHumidity(float newValue)
         {
+            m_dataToSendDictionary.Remove(VM_HUMIDITY);
             if (newValue != DeviceHumidity)
             {
                 AddDataToSendQueue(VM_HUMIDITY, newValue);
@@ -746,9 +765,13 @@ namespace Bradetix.ConfigurationWeb.Remoting
         private const uint VM_BASEFLOW_SETTINGS = 0x0FB3;
         private const byte BASEFLOW_SETTINGS_ENABLED = 0x00;
         private const byte BASEFLOW_SETTINGS_VALUE = 0x01;
+        // The same upper-half queue keys as for the owner details; both go out as VM_BASEFLOW_SETTINGS.
+        private const uint QUEUE_BASEFLOW_SETTINGS_ENABLED = VM_BASEFLOW_SETTINGS | ((uint)BASEFLOW_SETTINGS_ENABLED << 16);
+        private const uint QUEUE_BASEFLOW_SETTINGS_VALUE = VM_BASEFLOW_SETTINGS | ((uint)BASEFLOW_SETTINGS_VALUE << 16);
 
         public void SendBaseFlowEnabled(bool newBaseFlowEnabled)
         {
+            m_dataToSendDictionary.Remove(QUEUE_BASEFLOW_SETTINGS_ENABLED);
             if (newBaseFlowEnabled != DeviceBaseFlowEnabled)
             {
                 List<object> dataToSend = new List<object>();
@@ -757,7 +780,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
                 // in its place would make the unboxing throw.
                 dataToSend.Add(BASEFLOW_SETTINGS_ENABLED);
                 dataToSend.Add(newBaseFlowEnabled);
-                AddDataToSendQueue(VM_BASEFLOW_SETTINGS, dataToSend);
+                AddDataToSendQueue(QUEUE_BASEFLOW_SETTINGS_ENABLED, dataToSend);
             }
         }
 
@@ -765,13 +788,14 @@ namespace Bradetix.ConfigurationWeb.Remoting
         {
             // float.Equals treats NaN as equal to NaN, so an unchanged NaN is not queued again.
             // The != used by the other float senders would queue it every time.
+            m_dataToSendDictionary.Remove(QUEUE_BASEFLOW_SETTINGS_VALUE);
             if (!newBaseFlowValue.Equals(DeviceBaseFlowValue))
             {
                 List<object> dataToSend = new List<object>();
 
                 dataToSend.Add(BASEFLOW_SETTINGS_VALUE);
                 dataToSend.Add(newBaseFlowValue);
-                AddDataToSendQueue(VM_BASEFLOW_SETTINGS, dataToSend);
+                AddDataToSendQueue(QUEUE_BASEFLOW_SETTINGS_VALUE, dataToSend);
             }
         }
 
@@ -779,6 +803,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendDisplayDimmingEnabled(Boolean enabled)
         {
+            m_dataToSendDictionary.Remove(VM_DISPLAY_DIMMING_ENABLED);
             if (enabled != DeviceDisplayDimmingEnabled)
             {
                 AddDataToSendQueue(VM_DISPLAY_DIMMING_ENABLED, enabled);
@@ -789,6 +814,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendDisplayDimmingTimeout(UInt32 timeout)
         {
+            m_dataToSendDictionary.Remove(VM_DISPLAY_DIMMING_TIMEOUT);
             if (timeout != DeviceDisplayDimmingTimeout)
             {
                 AddDataToSendQueue(VM_DISPLAY_DIMMING_TIMEOUT, timeout);
@@ -799,6 +825,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendDisplayOffEnabled(Boolean enabled)
         {
+            m_dataToSendDictionary.Remove(VM_DISPLAY_OFF_ENABLED);
             if (enabled != DeviceDisplayOffEnabled)
             {
                 AddDataToSendQueue(VM_DISPLAY_OFF_ENABLED, enabled);
@@ -809,6 +836,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         public void SendDisplayOffTimeout(UInt32 timeout)
         {
+            m_dataToSendDictionary.Remove(VM_DISPLAY_OFF_TIMEOUT);
             if (timeout != DeviceDisplayOffTimeout)
             {
                 AddDataToSendQueue(VM_DISPLAY_OFF_TIMEOUT, timeout);
@@ -818,6 +846,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
         private const uint VM_RS232_PROTOCOL = 0x0bc0;
         public void SendRS232Protocol(RS232ProtocolEnum rs232Protocol)
         {
+            m_dataToSendDictionary.Remove(VM_RS232_PROTOCOL);
             if (rs232Protocol != DeviceRS232Protocol)
             {
                 AddDataToSendQueue(VM_RS232_PROTOCOL, rs232Protocol);
@@ -827,6 +856,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
         private const uint VM_MASS_STORAGE_ENABLED = 0x0FCE;
         public void SendMassStorageEnabled(bool enabled)
         {
+            m_dataToSendDictionary.Remove(VM_MASS_STORAGE_ENABLED);
             if (enabled != DeviceMassStorageEnabled)
             {
                 AddDataToSendQueue(VM_MASS_STORAGE_ENABLED, enabled);
@@ -836,6 +866,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
         private const uint VM_RESPIRATORY_PRESSURE_SOURCE = 0x0FCF;
         public void SendRespiratoryPressureSource(RespiratoryPressureSourceEnum respiratoryPressureSource)
         {
+            m_dataToSendDictionary.Remove(VM_RESPIRATORY_PRESSURE_SOURCE);
             if (respiratoryPressureSource != DeviceRespiratoryPressureSource)
             {
                 AddDataToSendQueue(VM_RESPIRATORY_PRESSURE_SOURCE, respiratoryPressureSource);
@@ -862,7 +893,8 @@ namespace Bradetix.ConfigurationWeb.Remoting
                 // False means there is no frame to send.
                 return false;
             }
-            uint viewModel = latestDataToSend.Key;
+            // A queue key may carry a detail type in its upper half; the device gets the setting key.
+            uint viewModel = latestDataToSend.Key & 0xFFFF;
             Object value = latestDataToSend.Value; 
 
             // The setting key is written first, followed by a payload whose layout depends on that
@@ -1149,9 +1181,9 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         /// <summary>
         /// Holds one pending value per key. A later edit replaces an earlier one that has not been
-        /// sent yet, so only the newest value goes out. Owner name and company share
-        /// VM_OWNER_DETAILS, and base-flow enabled and value share VM_BASEFLOW_SETTINGS, so queuing
-        /// both halves before a send keeps only the later one.
+        /// sent yet, so only the newest value goes out. Owner name and company, and base-flow
+        /// enabled and value, share one setting key on the device but have queue keys of their
+        /// own, so both halves queued before a send both go out.
         /// </summary>
         private void AddDataToSendQueue(uint vmToSend, object dataToSend)
         {
