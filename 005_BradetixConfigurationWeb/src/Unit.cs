@@ -50,7 +50,8 @@ namespace Bradetix.ConfigurationWeb
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      // Equal units, those with one UnitId, give one hash code.
+      return UnitId.GetHashCode();
     }
 
     public event PropertyChangedEventHandler PropertyChanged;

@@ -72,6 +72,14 @@ namespace Bradetix.ConfigurationWeb.Tests
         }
 
         [Fact]
+        public void TwoUnitsWithOneIdAreOneKey()
+        {
+            HashSet<Unit> units = new HashSet<Unit> { new Unit(UnitId.units_Pressure_cmH2O) };
+
+            Assert.True(units.Contains(new Unit(UnitId.units_Pressure_cmH2O)));
+        }
+
+        [Fact]
         public void ATriggerReportIsAssignedIntoTheHeldConfigsAndNotSentBack()
         {
             Rig rig = new Rig();
