@@ -205,7 +205,7 @@ namespace Bradetix.ConfigurationWeb {
         
         AnalogOut_Temperature = 6009,
         
-        AnalogOut_Last = 6010,
+        AnalogOut_Last = 6011,
     }
     
     public enum TriggerSignalEnum {
