@@ -153,9 +153,8 @@ namespace Bradetix.ConfigurationWeb
                     ipMaskUintValue = BitConverter.ToUInt32(IPAddress.Parse(ethernetIpMask.Text).GetAddressBytes(), 0);
                     if (ipMaskUintValue != 0)
                     {
-                        // The mask is checked and stored before the address. If the mask fails,
-                        // the address is never looked at.
-                        DeviceModel.Instance.DeviceGeneralConfig.EthernetIpMask = ethernetIpMask.Text;
+                        // The mask is checked before the address. If the mask fails, the address
+                        // is never looked at; the mask is stored only with the address below.
                         VisualStateManager.GoToState(ethernetIpMask, "Valid", true);
                     }
                     else
@@ -177,6 +176,7 @@ namespace Bradetix.ConfigurationWeb
                 {
                     // For the address, only whether it parses is checked.
                     ipAddrUintValue = BitConverter.ToUInt32(IPAddress.Parse(ethernetIpAddress.Text).GetAddressBytes(), 0);
+                    DeviceModel.Instance.DeviceGeneralConfig.EthernetIpMask = ethernetIpMask.Text;
                     DeviceModel.Instance.DeviceGeneralConfig.EthernetIpAddr = ethernetIpAddress.Text;
                     VisualStateManager.GoToState(ethernetIpAddress, "Valid", true);
                 }

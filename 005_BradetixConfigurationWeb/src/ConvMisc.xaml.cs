@@ -120,9 +120,11 @@ namespace Bradetix.ConfigurationWeb
 
     private void UpdateDisplayOffEnabled()
     {
-      checkboxDisplayOffEnabled.IsEnabled = checkboxDisplayDimmingEnabled.IsEnabled;
+      // As in the dimming Checked and Unchecked handlers, display off can be set only while
+      // dimming is checked.
+      checkboxDisplayOffEnabled.IsEnabled = (checkboxDisplayDimmingEnabled.IsChecked == true);
       // IsChecked is a nullable bool, so an indeterminate checkbox counts as unchecked here.
-      comboBoxDisplayOffTimeout.IsEnabled = (checkboxDisplayOffEnabled.IsChecked == true);
+      comboBoxDisplayOffTimeout.IsEnabled = checkboxDisplayOffEnabled.IsEnabled && (checkboxDisplayOffEnabled.IsChecked == true);
     }
 
     private void OnBaseFlowChecked(object sender, RoutedEventArgs e)

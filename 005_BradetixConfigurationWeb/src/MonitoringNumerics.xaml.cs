@@ -61,7 +61,8 @@ namespace Bradetix.ConfigurationWeb
                     {
                         // The exported rows are written between this header and the closing tags
                         // below, so they end up inside the Table element.
-                        streamWriter.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
+                        // The writer writes UTF-16, and the declaration says so.
+                        streamWriter.WriteLine("<?xml version=\"1.0\" encoding=\"utf-16\"?>");
                         streamWriter.WriteLine("<?mso-application progid=\"Excel.Sheet\"?>");
                         streamWriter.WriteLine("<Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\">");
                         streamWriter.WriteLine("<DocumentProperties xmlns=\"urn:schemas-microsoft-com:office:office\">");

@@ -394,8 +394,10 @@ namespace Bradetix.ConfigurationWeb
                 // fieldEntryLength = 25000 microsec & fieldLength = 40 values!!
                 int addMilliSeconds = e.ItemsRemoved * 1000 / 40;
 
+                // The end may be clamped to the period end; the start keeps the selection's width.
+                TimeSpan selectionWidth = SelectionEnd - SelectionStart;
                 SelectionEnd = SelectionEnd.AddMilliseconds(addMilliSeconds);
-                SelectionStart = SelectionStart.AddMilliseconds(addMilliSeconds);
+                SelectionStart = SelectionEnd.Subtract(selectionWidth);
             }
         }
 

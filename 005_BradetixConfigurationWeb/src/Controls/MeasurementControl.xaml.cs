@@ -51,8 +51,8 @@ namespace Bradetix.ConfigurationWeb.Controls
         {
             // A width above zero shows the inspiratory text, bar and centre line. Zero or below
             // collapses them and shows the alert parts instead, so the two groups are never
-            // visible together.
-            this.m_inspWithColumn.Width = new GridLength(this.InspWidth);
+            // visible together; the column, which takes no negative width, is then zero wide.
+            this.m_inspWithColumn.Width = new GridLength(System.Math.Max(0.0, this.InspWidth));
             Visibility visibility = this.InspWidth > 0 ? Visibility.Visible : Visibility.Collapsed;
             this.m_inspText.Visibility = visibility;
             this.m_inspMeasurement.Visibility = visibility;

@@ -43,6 +43,8 @@ namespace Bradetix.ConfigurationWeb.Controls
 
             //event management for change of status on device model. The mothod OnDevice.... reacts only at particular status.
             this.m_deviceModel.DeviceParameter.PropertyChanged += OnDeviceParameterPropertyChanged;
+            // A device type known before this control was made sets the flag as well.
+            this.UpdateDeviceType();
         }
 
         /// <summary> Gets or sets the configuration screen. </summary>
@@ -94,10 +96,10 @@ namespace Bradetix.ConfigurationWeb.Controls
         {
             get
             {
-                // The stored index is capped by the shorter of the value and unit lists. Reading
-                // it requires a ScreenConfig to be set.
+                // The stored index is capped at the last index of the shorter of the value and unit
+                // lists. Reading it requires a ScreenConfig to be set.
                 int compatibleCount = Math.Min(this.ScreenConfig.FieldValues.Count, this.ScreenConfig.FieldUnits.Count);
-                return Math.Min(this.m_settingsIndexOnScreen, compatibleCount);
+                return Math.Min(this.m_settingsIndexOnScreen, compatibleCount - 1);
             }
 
             set
@@ -142,12 +144,18 @@ namespace Bradetix.ConfigurationWeb.Controls
             if (currentDevice == RalmedexDeviceTypeEnum.Telvarel_H3)
             {
                 // The flag is static, so one device-type change switches the lists of every
-                // SettingsControl. The boxes show the new list on their next UpdateControls.
+                // SettingsControl. Each control with a config shows the new list at once, so its
+                // boxes match the list the selection handlers read.
                 SettingsControl.m_isH3 = true;
             }
             else
             {
                 SettingsControl.m_isH3 = false;
+            }
+
+            if (this.ScreenConfig != null)
+            {
+                this.UpdateControls();
             }
         }
         /// <summary> Handles changed selection inside the value control. </summary>

@@ -149,8 +149,9 @@ namespace Bradetix.ConfigurationWeb.Controls
          set
          {
             // Assigning a config equal to the current one does nothing. No handler is moved and
-            // the diagram is not redrawn.
-            if (!value.Equals(m_triggerConfig))
+            // the diagram is not redrawn. A null config clears the control unless it is already
+            // clear.
+            if (value != null ? !value.Equals(m_triggerConfig) : m_triggerConfig != null)
             {
                // Clearing the data context before the swap and setting it again afterwards makes
                // every binding on this control read from the new config. The control raises no
@@ -203,6 +204,8 @@ namespace Bradetix.ConfigurationWeb.Controls
          // Device type changes come from the shared device model, not from the trigger config, so
          // they need their own handler.
          m_deviceModel.DeviceParameter.PropertyChanged += OnDeviceParameterPropertyChanged;
+         // A device type known before this control was made applies as well.
+         UpdateDeviceType();
       }
 
       void OnDeviceParameterPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -276,9 +279,9 @@ namespace Bradetix.ConfigurationWeb.Controls
       void UpdateTriggerSource()
       {
          // The curve and the signal and level fields are shown only for an internal trigger
-         // source; any other source value hides them. The delay fields are not touched here and
-         // stay visible for every source.
-         Visibility sourceVisibility = m_triggerConfig.TriggerSource == TriggerSourceEnum.Internal ? Visibility.Visible : Visibility.Collapsed;
+         // source; any other source value, or no config, hides them. The delay fields are not
+         // touched here and stay visible for every source.
+         Visibility sourceVisibility = IsConfigDefined && m_triggerConfig.TriggerSource == TriggerSourceEnum.Internal ? Visibility.Visible : Visibility.Collapsed;
 
          m_curveGrid.Visibility = sourceVisibility;
          m_textBoxStartSignal.Visibility = sourceVisibility;

@@ -19,10 +19,11 @@ namespace Bradetix.ConfigurationWeb.Controls
       #region Properties
       #region Type
       /// <summary>
-      /// Registered as "Type" with None as the default. The change callback runs only when the
-      /// value actually changes, so setting None on a new control calls nothing.
+      /// Registered as "InicatorType", the name of its property, with None as the default. The
+      /// change callback runs only when the value actually changes, so setting None on a new
+      /// control calls nothing.
       /// </summary>
-      public static readonly DependencyProperty TypeProperty = DependencyProperty.Register("Type", typeof(TriggerInicatorType),
+      public static readonly DependencyProperty InicatorTypeProperty = DependencyProperty.Register("InicatorType", typeof(TriggerInicatorType),
          typeof(TriggerIndicatorControl), new PropertyMetadata(TriggerInicatorType.NoneTriggerIndicator, OnTriggerIndicatorTypeChanged));
 
       /// <summary>
@@ -33,8 +34,8 @@ namespace Bradetix.ConfigurationWeb.Controls
       /// </value>
       public TriggerInicatorType InicatorType
       {
-         get { return (TriggerInicatorType)GetValue(TypeProperty); }
-         set { SetValue(TypeProperty, value); }
+         get { return (TriggerInicatorType)GetValue(InicatorTypeProperty); }
+         set { SetValue(InicatorTypeProperty, value); }
       }
       #endregion Type
       #endregion Properties
@@ -61,9 +62,9 @@ namespace Bradetix.ConfigurationWeb.Controls
       private static void OnTriggerIndicatorTypeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
       {
          TriggerIndicatorControl control = d as TriggerIndicatorControl;
-         // The callback is registered only for TypeProperty on this class; the checks just guard
-         // the cast.
-         if(e.Property == TypeProperty && control != null)
+         // The callback is registered only for InicatorTypeProperty on this class; the checks just
+         // guard the cast.
+         if(e.Property == InicatorTypeProperty && control != null)
          {
             control.UpdateVisibility();
          }

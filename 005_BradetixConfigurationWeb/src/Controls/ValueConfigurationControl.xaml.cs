@@ -15,8 +15,8 @@ namespace Bradetix.ConfigurationWeb.Controls
         /// </summary>
         DeviceModel m_deviceModel;
         /// <summary>
-        /// True only when DeviceParameter.DeviceType is Telvarel_H3. It starts false and is set only
-        /// by a DeviceType change event, not at construction.
+        /// True only when DeviceParameter.DeviceType is Telvarel_H3. It is set at construction and
+        /// on every DeviceType change event.
         /// </summary>
         bool m_isH3;
 
@@ -45,6 +45,7 @@ namespace Bradetix.ConfigurationWeb.Controls
             m_deviceModel = DeviceModel.Instance;
             LayoutRoot.DataContext = m_deviceModel;
             m_deviceModel.DeviceParameter.PropertyChanged += OnDeviceParameterPropertyChanged;
+            UpdateDeviceType();
         }
 
         #endregion // ctor
