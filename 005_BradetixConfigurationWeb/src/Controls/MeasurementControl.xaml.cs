@@ -6,8 +6,8 @@ namespace Bradetix.ConfigurationWeb.Controls
     /// <summary> Interaction logic for MeasurementControl.xaml </summary>
     public partial class MeasurementControl : UserControl
     {
-        /// <summary> Defines the binding property for the "InspWith" dependency property. </summary>
-        public static readonly DependencyProperty InspWithProperty = DependencyProperty.Register("InspWith", typeof(double), typeof(MeasurementControl), new PropertyMetadata(50.0, OnInspWithChanged));
+        /// <summary> Defines the binding property for the "InspWidth" dependency property. </summary>
+        public static readonly DependencyProperty InspWithProperty = DependencyProperty.Register("InspWidth", typeof(double), typeof(MeasurementControl), new PropertyMetadata(50.0, OnInspWithChanged));
 
         /// <summary> Initializes a new instance of the <see cref="MeasurementControl"/> class. </summary>
         public MeasurementControl()
