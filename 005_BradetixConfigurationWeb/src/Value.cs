@@ -86,9 +86,7 @@ namespace Bradetix.ConfigurationWeb
 				// return the same instance. The list is never empty, because every branch, the
 				// fallback included, adds at least one unit.
 				System.Collections.Generic.List<Unit> unitList = new System.Collections.Generic.List<Unit>();
-				// Branches are tested in order and the first match wins. For example,
-				// VM_PressDiffFlow appears in both the raw and the mbar branches and gets
-				// units_Raw.
+				// Branches are tested in order and the first match wins.
 				if (ValueId == ValueId.VM_Flow || ValueId == ValueId.VM_PeakFlowInsp || ValueId == ValueId.VM_PeakFlowExp ||
 					ValueId == ValueId.VM_Vi || ValueId == ValueId.VM_Ve)
 				{
@@ -168,7 +166,7 @@ namespace Bradetix.ConfigurationWeb
 					ValueId == ValueId.VM_RawPressureAmbient || ValueId == ValueId.VM_RawPressureDiffFlow ||
 					ValueId == ValueId.VM_RawADC3_3V || ValueId == ValueId.VM_RawADC14VOled	|| ValueId == ValueId.VM_RawADCVAccu ||
 					ValueId == ValueId.VM_RawADC11VA || ValueId == ValueId.VM_RawADCUSBIn || ValueId == ValueId.VM_RawADC3_3VdPFlow ||
-					ValueId == ValueId.VM_RawPAmbient || ValueId == ValueId.VM_RawADCtAmbient || ValueId == ValueId.VM_PressDiffFlow)
+					ValueId == ValueId.VM_RawPAmbient || ValueId == ValueId.VM_RawADCtAmbient)
 				{
 					// Raw readings get units_Raw as their only choice.
 					unitList.Add(new Unit(UnitId.units_Raw));
@@ -277,7 +275,7 @@ namespace Bradetix.ConfigurationWeb
 					ValueId == ValueId.VM_RawPressureAmbient || ValueId == ValueId.VM_RawPressureDiffFlow ||
 					ValueId == ValueId.VM_RawADC3_3V || ValueId == ValueId.VM_RawADC14VOled || ValueId == ValueId.VM_RawADCVAccu ||
 					ValueId == ValueId.VM_RawADC11VA || ValueId == ValueId.VM_RawADCUSBIn || ValueId == ValueId.VM_RawADC3_3VdPFlow ||
-					ValueId == ValueId.VM_RawPAmbient || ValueId == ValueId.VM_RawADCtAmbient || ValueId == ValueId.VM_PressDiffFlow)
+					ValueId == ValueId.VM_RawPAmbient || ValueId == ValueId.VM_RawADCtAmbient)
 				{
 					unitList.Add(new Unit(UnitId.units_Raw));
 				}

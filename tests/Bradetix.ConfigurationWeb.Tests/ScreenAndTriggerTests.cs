@@ -80,6 +80,15 @@ namespace Bradetix.ConfigurationWeb.Tests
         }
 
         [Fact]
+        public void TheCompensatedFlowPressureIsOfferedInMbar()
+        {
+            Value pressDiffFlow = new Value(ValueId.VM_PressDiffFlow);
+
+            Assert.Equal(UnitId.units_Pressure_mbar, Assert.Single(pressDiffFlow.ValidUnits).UnitId);
+            Assert.Equal(UnitId.units_Pressure_mbar, Assert.Single(pressDiffFlow.ValidUnitsH3).UnitId);
+        }
+
+        [Fact]
         public void ATriggerReportIsAssignedIntoTheHeldConfigsAndNotSentBack()
         {
             Rig rig = new Rig();
