@@ -1,7 +1,7 @@
 namespace Bradetix.ProfileEditor
 {
     /// <summary>
-    /// Ids are explicit and not contiguous; AnalogOut_Last shares 6010, the highest value, with
+    /// Ids are explicit and not contiguous; AnalogOut_Last is one past the highest,
     /// AnalogOut_HighPressure.
     /// </summary>
     public enum AnalogOutValueModelIdEnum : int
@@ -13,7 +13,7 @@ namespace Bradetix.ProfileEditor
         AnalogOut_HighPressure = 6010,
         AnalogOut_Oxygen = 6007,
         AnalogOut_Temperature = 6009,
-        AnalogOut_Last = 6010
+        AnalogOut_Last = 6011
     };
 
     public enum ScreenIdEnum

@@ -20,11 +20,12 @@ namespace Bradetix.ProfileEditor.Controls
 
         #region dependency properties
         /// <summary>
-        /// None is the default, so a new control shows no markers.
+        /// Registered under the name of its property, InicatorType. None is the default, so a new
+        /// control shows no markers.
         /// </summary>
-        public static readonly DependencyProperty TypeProperty =
+        public static readonly DependencyProperty InicatorTypeProperty =
             DependencyProperty.Register(
-                "Type",
+                "InicatorType",
                 typeof(TriggerInicatorType),
                 typeof(TriggerIndicatorControl),
                 new PropertyMetadata(
@@ -34,8 +35,8 @@ namespace Bradetix.ProfileEditor.Controls
 
         public TriggerInicatorType InicatorType
         {
-            get { return (TriggerInicatorType)GetValue(TypeProperty); }
-            set { SetValue(TypeProperty, value); }
+            get { return (TriggerInicatorType)GetValue(InicatorTypeProperty); }
+            set { SetValue(InicatorTypeProperty, value); }
         }
         #endregion
 
@@ -54,7 +55,7 @@ namespace Bradetix.ProfileEditor.Controls
         private static void OnTriggerIndicatorTypeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var s = d as TriggerIndicatorControl;
-            if (e.Property == TypeProperty && s != null)
+            if (e.Property == InicatorTypeProperty && s != null)
             {
                 s.UpdateVisibility();
             }
