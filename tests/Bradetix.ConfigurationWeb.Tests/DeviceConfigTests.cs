@@ -68,7 +68,7 @@ namespace Bradetix.ConfigurationWeb.Tests
         }
 
         [Fact]
-        public void OwnerNameAndCompanyEditedBeforeOneSendAreBothSent()
+        public void BothHalvesOfASettingKeyEditedBeforeOneSendAreSent()
         {
             Rig rig = new Rig();
 
@@ -76,27 +76,14 @@ namespace Bradetix.ConfigurationWeb.Tests
             {
                 rig.General.OwnerName = "Max Mustermann";
                 rig.General.CompanyName = "Lab";
-            });
-
-            List<string> sent = rig.Drain();
-            sent.Sort();
-            Assert.Equal(new[] { Hex("00000005 00000FA9 00", "Lab", 20), Hex("00000005 00000FA9 01", "Max Mustermann", 20) }, sent);
-        }
-
-        [Fact]
-        public void BaseFlowEnabledAndValueEditedBeforeOneSendAreBothSent()
-        {
-            Rig rig = new Rig();
-
-            On(() =>
-            {
                 rig.General.BaseFlowEnabled = true;
                 rig.General.BaseFlowValue = 2.5f;
             });
 
             List<string> sent = rig.Drain();
             sent.Sort();
-            Assert.Equal(new[] { Hex("00000005 00000FB3 00 01"), Hex("00000005 00000FB3 01 40200000") }, sent);
+            Assert.Equal(new[] { Hex("00000005 00000FA9 00", "Lab", 20), Hex("00000005 00000FA9 01", "Max Mustermann", 20),
+                Hex("00000005 00000FB3 00 01"), Hex("00000005 00000FB3 01 40200000") }, sent);
         }
 
         [Fact]
