@@ -51,13 +51,13 @@ namespace Welvirel.Base.Remoting.Impl
 		}
 
 		/// <summary>
-		/// Adds the remote object using option UI.
+		/// Adds the remote object using option UserInterface.
 		/// </summary>
 		/// <param name="remoteObject">Remote object to be added</param>
 		public void Add(RemoteObjectIfc remoteObject)
 		{
 			// Objects added without an option run on the user-interface context.
-			Add(remoteObject, ThreadOption.UI);
+			Add(remoteObject, ThreadOption.UserInterface);
 		}
 
 		/// <summary>
@@ -80,7 +80,7 @@ namespace Welvirel.Base.Remoting.Impl
 						// nothing.
 						m_receiverDictionary[remoteObject.UniqueId] = remoteObject;
 						break;
-					case ThreadOption.UI:
+					case ThreadOption.UserInterface:
 						m_uiDictionary[remoteObject.UniqueId] = remoteObject;
 						break;
 				}	

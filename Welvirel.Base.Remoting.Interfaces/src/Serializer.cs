@@ -156,7 +156,7 @@ namespace Welvirel.Base.Remoting.Interfaces
         }
         public bool Pop(out float data)
         {
-            if (m_position + 3 >= m_data.Count) { data = (float)0; return false; }
+            if (m_position + 3 >= m_data.Count) { data = 0; return false; }
             // The bytes are reversed back into BitConverter order before conversion.
             byte[] bytes = new byte[] { m_data[m_position + 3], m_data[m_position + 2], m_data[m_position + 1], m_data[m_position] };
             data = BitConverter.ToSingle(bytes, 0);

@@ -6,8 +6,6 @@ namespace Welvirel.Base.Remoting.Interfaces
     public enum ThreadOption
     {
         Receiver,
-        UserInterface,
-        UI = UserInterface,
-        AllocateOwnThread = Receiver
+        UserInterface
     }
 }

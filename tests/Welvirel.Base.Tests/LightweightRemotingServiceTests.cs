@@ -70,7 +70,7 @@ namespace Welvirel.Base.Tests
             LightweightRemotingService service = new LightweightRemotingService(context);
             IntRemoteObject target = new IntRemoteObject(7);
             IntRemoteObject other = new IntRemoteObject(8);
-            service.Add(target, ThreadOption.AllocateOwnThread);
+            service.Add(target, ThreadOption.Receiver);
             service.Add(other, ThreadOption.Receiver);
 
             service.OnDataReceived(s_frameFor7);
@@ -104,7 +104,7 @@ namespace Welvirel.Base.Tests
             QueuingContext context = new QueuingContext();
             LightweightRemotingService service = new LightweightRemotingService(context);
             IntRemoteObject target = new IntRemoteObject(7);
-            service.Add(target, ThreadOption.UI);
+            service.Add(target, ThreadOption.UserInterface);
 
             service.OnDataReceived(s_frameFor7);
             Assert.Null(target.Received);
@@ -153,7 +153,7 @@ namespace Welvirel.Base.Tests
             IntRemoteObject receiver = new IntRemoteObject(7);
             IntRemoteObject ui = new IntRemoteObject(8);
             service.Add(receiver, ThreadOption.Receiver);
-            service.Add(ui, ThreadOption.UI);
+            service.Add(ui, ThreadOption.UserInterface);
 
             service.OnDataReceived(frame);
 

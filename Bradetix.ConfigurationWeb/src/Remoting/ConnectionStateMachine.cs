@@ -253,12 +253,12 @@ namespace Bradetix.ConfigurationWeb.Remoting
             m_liveDataRemoteObject = new LiveDataRemoteObject();
             m_commandRemoteObject = new CommandRemoteObject();
  
-            m_remotingService.Add(m_deviceParametersRemoteObject, ThreadOption.AllocateOwnThread);
-            m_remotingService.Add(m_screenConfigurationRemoteObject, ThreadOption.AllocateOwnThread);
-            m_remotingService.Add(m_triggerConfigRemoteObject, ThreadOption.AllocateOwnThread);
-            m_remotingService.Add(m_deviceConfigurationRemoteObject, ThreadOption.AllocateOwnThread);
-            m_remotingService.Add(m_liveDataRemoteObject, ThreadOption.AllocateOwnThread);
-            m_remotingService.Add(m_commandRemoteObject, ThreadOption.AllocateOwnThread);
+            m_remotingService.Add(m_deviceParametersRemoteObject, ThreadOption.Receiver);
+            m_remotingService.Add(m_screenConfigurationRemoteObject, ThreadOption.Receiver);
+            m_remotingService.Add(m_triggerConfigRemoteObject, ThreadOption.Receiver);
+            m_remotingService.Add(m_deviceConfigurationRemoteObject, ThreadOption.Receiver);
+            m_remotingService.Add(m_liveDataRemoteObject, ThreadOption.Receiver);
+            m_remotingService.Add(m_commandRemoteObject, ThreadOption.Receiver);
         }
  
         void OnSocketStateChanged(object sender, SocketConnection.SocketConnectionStateEnum newState)
