@@ -17,7 +17,7 @@ namespace Welvirel.Base.Diagnostics.Interfaces
         private IDictionary<string, object> m_extendedProperties;
 
         /// <summary>
-        /// Held as strings; the constructor fills them from the managed thread id.
+        /// Held as a string; the constructor fills it from the managed thread id.
         /// </summary>
         private string m_threadId;
 
