@@ -41,7 +41,7 @@ namespace Welvirel.Base.Remoting.Impl
 			for (int character = 0; character < size; character++)
 				crc = (UInt16)(m_lookupTable[(crc >> 8) & 0xff] ^ (crc << 8) ^ buffer[character]);
 
-			return (UInt16)(crc);
+			return crc;
 		}
 
 		/// <summary>
@@ -97,11 +97,11 @@ namespace Welvirel.Base.Remoting.Impl
 			UInt16[] lookupTable = new UInt16[256];
 			UInt16 crc;
 
-			for (int lengthCounter = 0; lengthCounter < 256; lengthCounter++) 
+			for (int tableIndex = 0; tableIndex < 256; tableIndex++) 
 			{
 				// The index is placed in the top byte so that the eight shifts below process
 				// exactly its bits.
-				crc = (UInt16)(lengthCounter << 8); // Move to MSB
+				crc = (UInt16)(tableIndex << 8); // Move to MSB
 				for (byte bitCounter = 8; bitCounter > 0; bitCounter--) 
 				{
 					// When the top bit is set the shifted value is reduced by the polynomial; the
@@ -111,7 +111,7 @@ namespace Welvirel.Base.Remoting.Impl
 					else
 						crc <<= 1;
 				}
-				lookupTable[lengthCounter] = crc;
+				lookupTable[tableIndex] = crc;
 			}
 			return lookupTable;
 		}

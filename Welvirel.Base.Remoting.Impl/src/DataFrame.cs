@@ -39,14 +39,12 @@ namespace Welvirel.Base.Remoting.Impl
 		public object Clone()
 		{
 			DataFrame clone = new DataFrame();
-			byte character;
 
 			// Copies byte by byte so the clone owns a separate List and does not share storage
 			// with this frame.
 			for(int i = 0; i < Size; i++)
 			{
-				character = this[i];
-				clone.Append(character);
+				clone.Append(this[i]);
 			}
 			return clone;
 		}

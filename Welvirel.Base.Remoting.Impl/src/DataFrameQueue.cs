@@ -95,10 +95,9 @@ namespace Welvirel.Base.Remoting.Impl
 			// Step 1. Enqueue the DataFrame
 			lock(m_queue)
 			{	
-				int queueCount = m_queue.Count;
 				// When the queue is full the frame is silently dropped, yet the added event is
 				// still signalled below.
-				if (queueCount < this.MaxQueueSize)
+				if (m_queue.Count < this.MaxQueueSize)
 					m_queue.Enqueue(dataFrame);
 			}
 
