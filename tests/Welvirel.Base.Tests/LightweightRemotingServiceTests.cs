@@ -64,7 +64,7 @@ namespace Welvirel.Base.Tests
         private static readonly byte[] s_frameFor7 = { 0, 0, 0, 7, 0x12, 0x34, 0x56, 0x78 };
 
         [Fact]
-        public void AFrameReachesTheAllocateOwnThreadObjectOfItsIdAtOnce()
+        public void AFrameReachesTheReceiverObjectOfItsIdAtOnce()
         {
             QueuingContext context = new QueuingContext();
             LightweightRemotingService service = new LightweightRemotingService(context);
