@@ -41,11 +41,11 @@ namespace Bradetix.ConfigurationWeb
     {
       if (obj == null)
         return false;
-      Unit nanoItem = obj as Unit;
-      if (nanoItem == null)
+      Unit otherUnit = obj as Unit;
+      if (otherUnit == null)
         return false;
       else
-        return UnitId == nanoItem.UnitId;
+        return UnitId == otherUnit.UnitId;
     }
 
     public override int GetHashCode()
