@@ -257,8 +257,8 @@ namespace Bradetix.ConfigurationWeb
             }
             else if (value is EthernetIpModeEnum)
             {
-                EthernetIpModeEnum spcte = (EthernetIpModeEnum)value;
-                switch (spcte)
+                EthernetIpModeEnum eime = (EthernetIpModeEnum)value;
+                switch (eime)
                 {
                     case EthernetIpModeEnum.Default:
                         return Strings.EthernetMode_Default;
