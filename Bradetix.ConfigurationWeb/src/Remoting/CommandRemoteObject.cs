@@ -22,7 +22,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
  
         #region construction
         public CommandRemoteObject()
-            : base(7)
+            : base((int)RemoteObjectIds.Command)
         {
         }    
         #endregion

@@ -561,7 +561,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
         #region Initialization
 
         public DeviceConfigRemoteObject()
-            : base(5)
+            : base((int)RemoteObjectIds.DeviceConfiguration)
         {
             m_dispatcher = new PropertyChangedSmartDispatcher();
 

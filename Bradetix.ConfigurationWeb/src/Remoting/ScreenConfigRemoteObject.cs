@@ -655,7 +655,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
         }
 
         public ScreenConfigRemoteObject()
-        : base(3)
+        : base((int)RemoteObjectIds.ScreenConfiguration)
         {
             // The dispatcher must exist before any property setter runs, because every setter
             // notifies through it. Deserialize must not be called before the constructor finishes.

@@ -102,7 +102,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
         }
 
         public TriggerConfigRemoteObject()
-            : base(4)
+            : base((int)RemoteObjectIds.TriggerConfiguration)
         {
             m_dispatcher = new PropertyChangedSmartDispatcher();
         }
