@@ -186,7 +186,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
             {
                 // The port shown is the constant 4530, not a value read from the socket
                 // connection.
-                return String.Format("{0}:{1}", m_socketConnection.Host, 4530);
+                return String.Format("{0}:{1}", m_socketConnection.Host, SocketConnection.TCP_SOCKET_PORT);
             }
         }
 

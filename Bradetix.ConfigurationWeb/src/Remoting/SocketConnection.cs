@@ -244,7 +244,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
                 // Used byte ranges are 0–43, 100–351, 400–454, 500–597 and 650–821, and the gaps
                 // are skipped. The receiver gets the five blocks in this order.
-                int remainingBytesToRead = 44; // Nombre de données utiles sur 44 bytes
+                int remainingBytesToRead = DeviceParamRemoteObject.NUMBER_OF_BYTES_USED; // Nombre de données utiles sur 44 bytes
                 int dataOffset = 0;
 
                 // On traite la première portion de la trame
@@ -253,8 +253,8 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
                 m_dataReceiver.OnDataReceived(bytesToRead);
 
-                dataOffset += 100;
-                remainingBytesToRead = 252; // Nombre de données utiles sur 252 bytes
+                dataOffset += DeviceParamRemoteObject.FRAME_SIZE;
+                remainingBytesToRead = ScreenConfigRemoteObject.NUMBER_OF_BYTES_USED; // Nombre de données utiles sur 252 bytes
 
                 // On traite la seconde portion de la trame.
                 byte[] bytesToRead2 = new byte[remainingBytesToRead];
@@ -262,28 +262,28 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
                 m_dataReceiver.OnDataReceived(bytesToRead2);
 
-                dataOffset += 300;
+                dataOffset += ScreenConfigRemoteObject.FRAME_SIZE;
 
                 // On traite la portion de la trame pour la configuration du trigger
-                remainingBytesToRead = 55;
+                remainingBytesToRead = TriggerConfigRemoteObject.NUMBER_OF_BYTES_USED;
                 byte[] bytesToRead3 = new byte[remainingBytesToRead];
                 Array.Copy(receivedBytes, dataOffset, bytesToRead3, 0, remainingBytesToRead);
 
                 m_dataReceiver.OnDataReceived(bytesToRead3);
 
-                dataOffset += 100;
+                dataOffset += TriggerConfigRemoteObject.FRAME_SIZE;
 
                 // On traite la portion de la trame pour la configuration IHM->Device
-                remainingBytesToRead = 98;
+                remainingBytesToRead = DeviceConfigRemoteObject.NUMBER_OF_BYTES_USED;
                 byte[] bytesToRead4 = new byte[remainingBytesToRead];
                 Array.Copy(receivedBytes, dataOffset, bytesToRead4, 0, remainingBytesToRead);
 
                 m_dataReceiver.OnDataReceived(bytesToRead4);
 
-                dataOffset += 150;
+                dataOffset += DeviceConfigRemoteObject.FRAME_SIZE;
 
                 // On traite la portion de la trame pour les commandes Device->IHM
-                remainingBytesToRead = 172;
+                remainingBytesToRead = LiveDataRemoteObject.NUMBER_OF_BYTES_USED;
                 byte[] bytesToRead5 = new byte[remainingBytesToRead];
                 Array.Copy(receivedBytes, dataOffset, bytesToRead5, 0, remainingBytesToRead);
 
