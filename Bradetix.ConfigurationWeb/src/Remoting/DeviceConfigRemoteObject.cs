@@ -1048,15 +1048,15 @@ namespace Bradetix.ConfigurationWeb.Remoting
             serializer.Pop(out readByte);
             // The byte is cast to the enum without a range check, so a value the enum does not
             // name is kept as an unnamed enum value.
-            DeviceScaleXAxis = ((XAxisScaleEnum)((int)readByte));
+            DeviceScaleXAxis = (XAxisScaleEnum)readByte;
 
             uint readUint;
 
             serializer.Pop(out readUint);
-            DeviceAnalogOut1ValueModelId = ((AnalogOutValueModelIdEnum)((int)readUint));
+            DeviceAnalogOut1ValueModelId = (AnalogOutValueModelIdEnum)readUint;
 
             serializer.Pop(out readUint);
-            DeviceAnalogOut2ValueModelId = ((AnalogOutValueModelIdEnum)((int)readUint));
+            DeviceAnalogOut2ValueModelId = (AnalogOutValueModelIdEnum)readUint;
 
             StringBuilder builder = new StringBuilder();
 
@@ -1102,68 +1102,68 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
             bool readBool;
             serializer.Pop(out readBool);
-            DeviceScreenRotationLocked = (bool)readBool;
+            DeviceScreenRotationLocked = readBool;
 
             serializer.Pop(out readByte);
-            DevicePressureCompensationType = ((SensorPressureCompensationTypeEnum)((int)readByte));
+            DevicePressureCompensationType = (SensorPressureCompensationTypeEnum)readByte;
 
             serializer.Pop(out readByte);
-            DeviceFilterType = ((FilterTypeEnum)((int)readByte));
+            DeviceFilterType = (FilterTypeEnum)readByte;
 
             serializer.Pop(out readByte);
-            DeviceTriggerMode = ((TriggerModeEnum)((int)readByte));
+            DeviceTriggerMode = (TriggerModeEnum)readByte;
 
             serializer.Pop(out readByte);
-            DeviceGasType = ((GasTypeEnum)((int)readByte));
+            DeviceGasType = (GasTypeEnum)readByte;
 
             serializer.Pop(out readByte);
-            DeviceVolumeStandard = ((VolumeStandardEnum)((int)readByte));
+            DeviceVolumeStandard = (VolumeStandardEnum)readByte;
 
             float readFloat;
             serializer.Pop(out readFloat);
-            DeviceGasTypeOxygenConcentration = ((float)readFloat);
+            DeviceGasTypeOxygenConcentration = readFloat;
 
             serializer.Pop(out readFloat);
-            DeviceHumidity = ((float)readFloat);
+            DeviceHumidity = readFloat;
 
             serializer.Pop(out readBool);
-            DeviceBaseFlowEnabled = (bool)readBool;
+            DeviceBaseFlowEnabled = readBool;
 
             serializer.Pop(out readFloat);
-            DeviceBaseFlowValue = ((float)readFloat);
+            DeviceBaseFlowValue = readFloat;
 
             serializer.Pop(out readBool);
-            DeviceOxygenOptionEnabled = (bool)readBool;
+            DeviceOxygenOptionEnabled = readBool;
 
             serializer.Pop(out readBool);
-            DeviceMonitoringOptionEnabled = (bool)readBool;
+            DeviceMonitoringOptionEnabled = readBool;
 
             serializer.Pop(out readBool);
-            DeviceDisplayDimmingEnabled = (bool)readBool;
+            DeviceDisplayDimmingEnabled = readBool;
 
             serializer.Pop(out readUint);
-            DeviceDisplayDimmingTimeout = ((uint)readUint);
+            DeviceDisplayDimmingTimeout = readUint;
 
             serializer.Pop(out readBool);
-            DeviceTSI4000ProtocolOptionEnabled = (bool)readBool;
+            DeviceTSI4000ProtocolOptionEnabled = readBool;
 
             serializer.Pop(out readByte);
-            DeviceRS232Protocol = ((RS232ProtocolEnum)((int)readByte));
+            DeviceRS232Protocol = (RS232ProtocolEnum)readByte;
 
             serializer.Pop(out readBool);
-            DeviceFlowLabOptionEnabled = (bool)readBool;
+            DeviceFlowLabOptionEnabled = readBool;
 
             serializer.Pop(out readBool);
-            DeviceDisplayOffEnabled = (bool)readBool;
+            DeviceDisplayOffEnabled = readBool;
 
             serializer.Pop(out readUint);
-            DeviceDisplayOffTimeout = ((uint)readUint);
+            DeviceDisplayOffTimeout = readUint;
 
             serializer.Pop(out readBool);
-            DeviceMassStorageEnabled = (bool)readBool;
+            DeviceMassStorageEnabled = readBool;
 
             serializer.Pop(out readByte);
-            DeviceRespiratoryPressureSource = ((RespiratoryPressureSourceEnum)((int)readByte));
+            DeviceRespiratoryPressureSource = (RespiratoryPressureSourceEnum)readByte;
         }
 
         private Byte[] StringToByteArray(String str)

@@ -223,7 +223,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
             // value.
             UInt32 dateStampValue = 0;
             serializer.Pop(out dateStampValue);
-            if (dateStampValue != (UInt32)0)
+            if (dateStampValue != 0)
             {
                 try
                 {
@@ -240,7 +240,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
             }
             
-            float batteryCapacityInPercent = (float)0.0;
+            float batteryCapacityInPercent = 0;
             serializer.Pop(out batteryCapacityInPercent);
             BatteryCapacityInPercent = batteryCapacityInPercent;
 

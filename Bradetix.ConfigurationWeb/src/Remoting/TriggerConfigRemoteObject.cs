@@ -237,7 +237,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
             byte outStartTriggerEdge = (byte)configToSerialize.StartEdge;
             serializer.Push(outStartTriggerEdge);
 
-            float outStartTriggerLevel = (float)configToSerialize.StartLevel;
+            float outStartTriggerLevel = configToSerialize.StartLevel;
             serializer.Push(outStartTriggerLevel);
 
             ushort outStartTriggerDelay = configToSerialize.StartDelay;
@@ -250,7 +250,7 @@ namespace Bradetix.ConfigurationWeb.Remoting
             byte outEndTriggerEdge = (byte)configToSerialize.EndEdge;
             serializer.Push(outEndTriggerEdge);
 
-            float outEndTriggerLevel = (float)configToSerialize.EndLevel;
+            float outEndTriggerLevel = configToSerialize.EndLevel;
             serializer.Push(outEndTriggerLevel);
 
             ushort outEndTriggerDelay = configToSerialize.EndDelay;
