@@ -894,13 +894,13 @@ namespace Bradetix.ConfigurationWeb.Remoting
                 return false;
             }
             // A queue key may carry a detail type in its upper half; the device gets the setting key.
-            uint viewModel = latestDataToSend.Key & 0xFFFF;
+            uint valueModelId = latestDataToSend.Key & 0xFFFF;
             Object value = latestDataToSend.Value; 
 
             // The setting key is written first, followed by a payload whose layout depends on that
             // key.
-            serializer.Push(viewModel);
-            switch(viewModel)
+            serializer.Push(valueModelId);
+            switch(valueModelId)
             {
                 case VM_SCALE_X_AXIS:
                     // Enum values are sent as a single byte, so only their low eight bits reach
