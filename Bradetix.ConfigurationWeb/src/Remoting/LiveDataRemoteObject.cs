@@ -117,13 +117,13 @@ namespace Bradetix.ConfigurationWeb.Remoting
             }
             this.RawDpFlow = rawDpflow1234;
 
-            List<float> pressureDiff123 = new List<float>();
+            List<float> pressureDiff1234 = new List<float>();
             for (int i = 0; i < 4; i++)
             {
                 serializer.Pop(out value);
-                pressureDiff123.Add(value);
+                pressureDiff1234.Add(value);
             }
-            this.PressureDiff = pressureDiff123;
+            this.PressureDiff = pressureDiff1234;
 
             List<float> pressureChannel = new List<float>();
             for (int i = 0; i < 4; i++)
