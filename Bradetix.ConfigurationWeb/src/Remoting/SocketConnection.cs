@@ -44,14 +44,14 @@ namespace Bradetix.ConfigurationWeb.Remoting
 
         private SocketConnectionStateEnum m_state;
 
-        private List<double> m_averageDataUpdateRateList = new List<double>();
-        private double m_averageDataUpdateRate;
-        private const int MAX_DATA_UPDATE_RATE = 8;
+        private List<double> m_dataUpdatePeriodList = new List<double>();
+        private double m_averageDataUpdatePeriodMs;
+        private const int MAX_DATA_UPDATE_PERIOD_COUNT = 8;
 
         /// <summary>
         /// Mean of the last eight intervals between receive completions, in milliseconds.
         /// </summary>
-        public double AverageDataUpdatePeriodMs { get { return m_averageDataUpdateRate; } }
+        public double AverageDataUpdatePeriodMs { get { return m_averageDataUpdatePeriodMs; } }
 
         public AutoResetEvent SocketClosedEvent { get; private set; }
 
@@ -221,12 +221,12 @@ namespace Bradetix.ConfigurationWeb.Remoting
             if (DataReceivedDate != DateTime.MinValue)
             {
                 double deltaMs = (DateTime.UtcNow - DataReceivedDate).TotalMilliseconds;
-                m_averageDataUpdateRateList.Add(deltaMs);
-                while (m_averageDataUpdateRateList.Count > MAX_DATA_UPDATE_RATE)
+                m_dataUpdatePeriodList.Add(deltaMs);
+                while (m_dataUpdatePeriodList.Count > MAX_DATA_UPDATE_PERIOD_COUNT)
                 {
-                    m_averageDataUpdateRateList.RemoveAt(0);
+                    m_dataUpdatePeriodList.RemoveAt(0);
                 }
-                m_averageDataUpdateRate = m_averageDataUpdateRateList.Average();
+                m_averageDataUpdatePeriodMs = m_dataUpdatePeriodList.Average();
             }
 
             LastSocketError = e.SocketError;
