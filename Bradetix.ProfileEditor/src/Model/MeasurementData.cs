@@ -98,7 +98,7 @@ namespace Bradetix.ProfileEditor.Model
             get
             {
                 // Cycles since the statistics were reseted
-                int sec = (int)(m_statisticsCounter / DATA_UPDATE_RATE_HZ);
+                int sec = m_statisticsCounter / DATA_UPDATE_RATE_HZ;
 
                 TimeSpan t = new TimeSpan(0, 0, sec);
 
@@ -373,8 +373,7 @@ namespace Bradetix.ProfileEditor.Model
 
             // The list must hold at least one sample, because an empty list throws here.
             // Statistics are updated even while paused; only the buffers are skipped.
-            double lastValue = list[list.Count - 1];
-            m_value = lastValue;
+            m_value = list[list.Count - 1];
             NotifyPropertyChanged("Value");
 
             // A count of zero means fresh statistics, after construction or a reset. Min and max
