@@ -96,11 +96,11 @@ namespace Bradetix.ProfileEditor
         {
             try
             {
-                int msIDint = Int32.Parse(strId);
+                int position = Int32.Parse(strId);
                 // The number is a position in the list from Enum.GetValues, not an enum value; "1"
                 // gives the second entry. Null, non-numeric or out-of-range input throws and ends
                 // as units_invalid.
-                return (UnitId)Enum.GetValues(typeof(UnitId)).GetValue(msIDint);
+                return (UnitId)Enum.GetValues(typeof(UnitId)).GetValue(position);
             }
             catch (Exception)
             {
