@@ -396,12 +396,12 @@ namespace Bradetix.ProfileEditor.Model
                 String vsubPart = ProfileKeyIdentifieres.SCREEN_CONTENT_VALUE_TAG;
                 String usubPart = ProfileKeyIdentifieres.SCREEN_CONTENT_UNIT_TAG;
 
-                String view_model_id_string = GetValueByKey(keyValue, part + subPart + vsubPart);
+                String value_model_id_string = GetValueByKey(keyValue, part + subPart + vsubPart);
                 String unit_id_string = GetValueByKey(keyValue, part + subPart + usubPart);
                 uint tmp;
                 // If the value text is missing or is not a uint, TryParse leaves tmp at 0, and
                 // that 0 is what FromVMIdToValueId receives.
-                uint.TryParse(view_model_id_string, out tmp);
+                uint.TryParse(value_model_id_string, out tmp);
 
                 ValueId value_id = Value.FromVMIdToValueId(tmp);
                 UnitId unit_id = Unit.FromUnitStringToUnitId(unit_id_string);
