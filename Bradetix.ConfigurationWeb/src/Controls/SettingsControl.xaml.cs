@@ -63,12 +63,12 @@ namespace Bradetix.ConfigurationWeb.Controls
                 {
                     foreach (var v in this.m_screenConfig.FieldValues)
                     {
-                        v.PropertyChanged -= this.OnPropertyChanged0;
+                        v.PropertyChanged -= this.OnFieldPropertyChanged;
                     }
 
                     foreach (var u in this.m_screenConfig.FieldUnits)
                     {
-                        u.PropertyChanged -= this.OnPropertyChanged0;
+                        u.PropertyChanged -= this.OnFieldPropertyChanged;
                     }
                 }
 
@@ -77,12 +77,12 @@ namespace Bradetix.ConfigurationWeb.Controls
                 {
                     foreach (var v in this.m_screenConfig.FieldValues)
                     {
-                        v.PropertyChanged += this.OnPropertyChanged0;
+                        v.PropertyChanged += this.OnFieldPropertyChanged;
                     }
 
                     foreach (var u in this.m_screenConfig.FieldUnits)
                     {
-                        u.PropertyChanged += this.OnPropertyChanged0;
+                        u.PropertyChanged += this.OnFieldPropertyChanged;
                     }
 
                     // From here on, any change to a field value or unit refreshes both boxes.
@@ -214,7 +214,7 @@ namespace Bradetix.ConfigurationWeb.Controls
         /// <summary> The value changed. </summary>
         /// <param name="sender"> The sender. </param>
         /// <param name="e">      The <see cref="PropertyChangedEventArgs"/> instance containing the event data. </param>
-        private void OnPropertyChanged0(object sender, PropertyChangedEventArgs e)
+        private void OnFieldPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             this.UpdateControls();
         }
