@@ -15,7 +15,7 @@ namespace Bradetix.ConfigurationWeb {
         private DeviceModel m_deviceModel;
         private TabItem m_activeMenuItem;
         private TabItem m_initialConfigureMenuItem;
-        private DateTime m_timeSinceLastWarningShown;
+        private DateTime m_lastWarningShownTime;
 
         public MainPage() {
             InitializeComponent();
@@ -517,12 +517,12 @@ namespace Bradetix.ConfigurationWeb {
                         // example, Poor at t=0 s and Good at t=2 s leaves it visible; Good again
                         // at t=4 s hides it. Before any Poor report the field is still
                         // DateTime.MinValue, so the first Good or Medium report hides it at once.
-                        if ((DateTime.Now - m_timeSinceLastWarningShown).TotalSeconds > 3) {
+                        if ((DateTime.Now - m_lastWarningShownTime).TotalSeconds > 3) {
                             m_gridConnectionQuality.Visibility = Visibility.Collapsed;
                         }
                         break;
                     case ConnectionStateMachine.ConnectionQualityEnum.Poor:
-                        m_timeSinceLastWarningShown = DateTime.Now;
+                        m_lastWarningShownTime = DateTime.Now;
                         m_gridConnectionQuality.Visibility = Visibility.Visible;
                         break;
                     case ConnectionStateMachine.ConnectionQualityEnum.TimeoutExpired:
