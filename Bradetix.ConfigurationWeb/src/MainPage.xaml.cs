@@ -86,7 +86,7 @@ namespace Bradetix.ConfigurationWeb {
             if (sender is Label) {
                 (sender as Label).Foreground = this.FindResource<Brush>("MenuActiveColorBrush");
                 var senderLabel = sender as Label;
-                if ((sender as Label) != m_menuDevice) {
+                if (senderLabel != m_menuDevice) {
                     m_menuDevice.Foreground = this.FindResource<Brush>("MenuColorBrush");
                 }
                 if (senderLabel != m_menuConfiguration) {
