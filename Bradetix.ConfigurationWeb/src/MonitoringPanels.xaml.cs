@@ -242,16 +242,16 @@ namespace Bradetix.ConfigurationWeb
             }
             else  // display buffer not filled yet, get chart buffer data
             {
-                // This value is in milliseconds despite its name. For example, 400 fields times 25
+                // This value is in milliseconds. For example, 400 fields times 25
                 // ms gives 10000 ms, which is 10 s.
-                double filledSeconds = 25 * (double) usedFields;  // each field contains 25 millisec data
+                double filledMilliSeconds = 25 * (double) usedFields;  // each field contains 25 millisec data
 
                 // if no scrolling (first data buffer not yet full) check chart buffer(after scrolling)
                 int usedChartFields = m_chart1.SelectedValue.ChartLineSeriesBuffer.BufferWritePosition;
                 if (usedChartFields == m_chart1.SelectedValue.LoggingBuffer.MaxSize)
                 {
                     // all chart fields filled, scrolling
-                    DateTime endDateTime = this.PeriodStart.AddMilliseconds(filledSeconds);
+                    DateTime endDateTime = this.PeriodStart.AddMilliseconds(filledMilliSeconds);
                     if (endDateTime > this.PeriodEnd)
                     {
                         endDateTime = PeriodEnd;
@@ -274,13 +274,13 @@ namespace Bradetix.ConfigurationWeb
                     // chart not yet fully filled with values, no scrolling
                     
 
-                    double filledChartSeconds = 25 * (double)usedChartFields;  // each field contains 25 millisec data
+                    double filledChartMilliSeconds = 25 * (double)usedChartFields;  // each field contains 25 millisec data
                     // This keeps the width at the buffer size while the chart fills. For example,
                     // with a 10 s buffer and 120 chart fields (3000 ms), it waits 7000 ms, so the
                     // end lies 7 s ahead of the data.
-                    double waitingMilliSeconds = (m_chartBufferSizeSeconds * 1000) - filledChartSeconds;
+                    double waitingMilliSeconds = (m_chartBufferSizeSeconds * 1000) - filledChartMilliSeconds;
 
-                    DateTime endDateTime = this.PeriodStart.AddMilliseconds(filledSeconds + waitingMilliSeconds);
+                    DateTime endDateTime = this.PeriodStart.AddMilliseconds(filledMilliSeconds + waitingMilliSeconds);
 
                     // The chart area is reloaded only when the end hits the period limit. Below
                     // that limit, only the marker moves.
