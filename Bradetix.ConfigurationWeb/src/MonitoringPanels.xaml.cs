@@ -108,7 +108,7 @@ namespace Bradetix.ConfigurationWeb
             InitializeComponent();
 
             // chart bufferSize, must be set before creating data
-            m_chartBufferSizeSeconds = 10;
+            m_chartBufferSizeSeconds = MeasurementData.CHART_BUFFER_SIZE_DEFAULT_SECONDS;
 
             // initialize chart with default hardware parameters
             m_chart1.SelectedValue = DeviceModel.Instance.DeviceMeasurementData.Flow;
@@ -130,8 +130,8 @@ namespace Bradetix.ConfigurationWeb
             ResetSelectionMarker();
 
             // 1 to 300 seconds is the same range the scale-up and scale-down steps produce.
-            m_timeBar.MinSelectionRange = TimeSpan.FromSeconds(1);
-            m_timeBar.MaxSelectionRange = TimeSpan.FromSeconds(300);
+            m_timeBar.MinSelectionRange = TimeSpan.FromSeconds(MeasurementData.CHART_BUFFER_SIZE_MIN_SECONDS);
+            m_timeBar.MaxSelectionRange = TimeSpan.FromSeconds(MeasurementData.TRENDING_BUFFER_SIZE_SECONDS);
 
             m_timeBar.SelectionChanged += OnTimeBarSelectionChanged;
             // The roll handler is attached to the first chart's buffer only; the second chart does
@@ -145,7 +145,7 @@ namespace Bradetix.ConfigurationWeb
         private void OnResetStatisticsClicked(object sender, RoutedEventArgs e)
         {
             // set everything to default
-            SetChartBufferSize(10);
+            SetChartBufferSize(MeasurementData.CHART_BUFFER_SIZE_DEFAULT_SECONDS);
             DeviceModel.Instance.DeviceMeasurementData.SetChartBufferSizeSeconds(m_chartBufferSizeSeconds);
             DeviceModel.Instance.DeviceMeasurementData.ResetAll();
             if (m_pauseMode)
@@ -206,7 +206,7 @@ namespace Bradetix.ConfigurationWeb
             // The period is set before the selection because the selection setters clamp against
             // it.
             this.PeriodStart = m_defaultStartTime;
-            this.PeriodEnd = m_defaultStartTime.AddSeconds(300);  // 300 seconds = 5 minutes
+            this.PeriodEnd = m_defaultStartTime.AddSeconds(MeasurementData.TRENDING_BUFFER_SIZE_SECONDS);  // 300 seconds = 5 minutes
             this.SelectionStart = m_defaultStartTime;
             // The default selection is [0, buffer size] seconds, so for example 0 to 10.
             this.SelectionEnd = m_defaultStartTime.AddSeconds(m_chartBufferSizeSeconds);
@@ -313,11 +313,11 @@ namespace Bradetix.ConfigurationWeb
                 SetControlsToPlayMode();
 
                 // set buffer and chart sizes as before
-                if (m_chartBufferSizeSeconds > 20)
+                if (m_chartBufferSizeSeconds > MeasurementData.CHART_BUFFER_SIZE_MAX_SECONDS)
                 {
                     // Play mode allows at most 20 s, the same cap that GetBiggerChartBufferSize
                     // applies outside pause mode.
-                    SetChartBufferSize(20);                        
+                    SetChartBufferSize(MeasurementData.CHART_BUFFER_SIZE_MAX_SECONDS);                        
                 }
 
                 // update chart with correct buffer values
@@ -392,7 +392,7 @@ namespace Bradetix.ConfigurationWeb
             if (this.SelectionEnd < this.PeriodEnd)
             {
                 // fieldEntryLength = 25000 microsec & fieldLength = 40 values!!
-                int addMilliSeconds = e.ItemsRemoved * 1000 / 40;
+                int addMilliSeconds = e.ItemsRemoved * 1000 / MeasurementData.DATA_UPDATE_RATE_HZ;
 
                 // The end may be clamped to the period end; the start keeps the selection's width.
                 TimeSpan selectionWidth = SelectionEnd - SelectionStart;
@@ -468,17 +468,17 @@ namespace Bradetix.ConfigurationWeb
             if (m_pauseMode)
             {
                 // restrict to max selection time 300 seconds
-                if (newBufferSize > 300)
+                if (newBufferSize > MeasurementData.TRENDING_BUFFER_SIZE_SECONDS)
                 {
-                    newBufferSize = 300;
+                    newBufferSize = MeasurementData.TRENDING_BUFFER_SIZE_SECONDS;
                 }
             }
             else
             {
                 // fixed to 20 sec
-                if (newBufferSize > 20)
+                if (newBufferSize > MeasurementData.CHART_BUFFER_SIZE_MAX_SECONDS)
                 {
-                    newBufferSize = 20;
+                    newBufferSize = MeasurementData.CHART_BUFFER_SIZE_MAX_SECONDS;
                 }
             }
 
