@@ -39,17 +39,17 @@ namespace Bradetix.ConfigurationWeb
             {
                 // Save document
                 string fileExt = dialog.SafeFileName.Substring(dialog.SafeFileName.LastIndexOf('.') + 1).ToUpper();
-                StringBuilder monitoringAsCsv;
+                StringBuilder monitoringExport;
                 // The typed extension alone picks the format, not the chosen filter. "Data.Xml"
                 // gives "XML". A name without a dot becomes the whole name uppercased and is saved
                 // as CSV.
                 if (fileExt.Equals("XML"))
                 {
-                    monitoringAsCsv = MonitoringDataExport.ExportMonitoringDataToExcel();
+                    monitoringExport = MonitoringDataExport.ExportMonitoringDataToExcel();
                 }
                 else
                 {
-                    monitoringAsCsv = MonitoringDataExport.ExportMonitoringDataToCSV();
+                    monitoringExport = MonitoringDataExport.ExportMonitoringDataToCSV();
                 }
 
                 try
@@ -75,7 +75,7 @@ namespace Bradetix.ConfigurationWeb
                         streamWriter.WriteLine("<Worksheet ss:Name=\"Monitoring Numerics Export\" xmlns:ss=\"urn:schemas-microsoft-com:office:spreadsheet\">");
                         streamWriter.WriteLine("<Table>");
                     }
-                    streamWriter.Write(monitoringAsCsv.ToString());
+                    streamWriter.Write(monitoringExport.ToString());
                     if (fileExt.Equals("XML"))
                     {
                         streamWriter.WriteLine("</Table>");
