@@ -73,7 +73,7 @@ namespace Bradetix.ProfileEditor
         // The bindings are Explicit, so only the checks below write a text to the model, and only
         // a valid one; Escape and Cancel reload the last valid text. This check clears the error
         // text, so it must run before the mask check or the mask message would be lost.
-        this.VerifyEthernetIpMask();
+        this.VerifyEthernetIpAddress();
         this.VerifyEthernetSubnetMask();
       }
     }
@@ -133,7 +133,7 @@ namespace Bradetix.ProfileEditor
 			DeviceModel.Instance.DeviceGeneralConfig.EthernetIpMode = ipMode;
     }
 
-    private void VerifyEthernetIpMask()
+    private void VerifyEthernetIpAddress()
     {
       this.m_ethernetErrorText.Text = "";
       var ipMode = (EthernetIpModeEnum)this.comboBoxIpMode.SelectedItem;
