@@ -141,7 +141,7 @@ namespace Bradetix.ProfileEditor
 			{
 				try
 				{
-					var ip = BitConverter.ToUInt32(IPAddress.Parse(this.ethernetIpAddress.Text).GetAddressBytes(), 0);
+					BitConverter.ToUInt32(IPAddress.Parse(this.ethernetIpAddress.Text).GetAddressBytes(), 0);
 					DeviceModel.Instance.DeviceGeneralConfig.EthernetIpAddr = this.ethernetIpAddress.Text;
 					VisualStateManager.GoToState(this.ethernetIpAddress, "Valid", true);
 				}
