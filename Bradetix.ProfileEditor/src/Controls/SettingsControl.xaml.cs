@@ -33,11 +33,11 @@ namespace Bradetix.ProfileEditor.Controls
                 {
                     foreach(var v in m_screenConfig.FieldValues)
                     {
-                        v.PropertyChanged -= OnPropertyChanged0;
+                        v.PropertyChanged -= OnFieldPropertyChanged;
                     }
                     foreach (var u in m_screenConfig.FieldUnits)
                     {
-                        u.PropertyChanged -= OnPropertyChanged0;
+                        u.PropertyChanged -= OnFieldPropertyChanged;
                     }
                 }
                 m_screenConfig = value;
@@ -46,11 +46,11 @@ namespace Bradetix.ProfileEditor.Controls
                 {
                     foreach (var v in m_screenConfig.FieldValues)
                     {
-                        v.PropertyChanged += OnPropertyChanged0;
+                        v.PropertyChanged += OnFieldPropertyChanged;
                     }
                     foreach (var u in m_screenConfig.FieldUnits)
                     {
-                        u.PropertyChanged += OnPropertyChanged0;
+                        u.PropertyChanged += OnFieldPropertyChanged;
                     }
                     UpdateControls();
                 }
@@ -176,7 +176,7 @@ namespace Bradetix.ProfileEditor.Controls
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="System.ComponentModel.PropertyChangedEventArgs"/> instance containing the event data.</param>
-        private void OnPropertyChanged0(object sender, PropertyChangedEventArgs e)
+        private void OnFieldPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             UpdateControls();
         }
