@@ -5,17 +5,17 @@ namespace Bradetix.ProfileEditor.Controls
 {
     public partial class MeasurementControl : UserControl
     {
-        public static readonly DependencyProperty InspWithProperty =
+        public static readonly DependencyProperty InspWidthProperty =
             DependencyProperty.Register("InspWidth",
                                         typeof(double),
                                         typeof(MeasurementControl),
-                                        new PropertyMetadata(50.0d, OnInspWithChanged));
+                                        new PropertyMetadata(50.0d, OnInspWidthChanged));
 
 
         public double InspWidth
         {
-            get { return (double)GetValue(InspWithProperty); }
-            set { SetValue(InspWithProperty, value); }
+            get { return (double)GetValue(InspWidthProperty); }
+            set { SetValue(InspWidthProperty, value); }
         }
 
 
@@ -29,10 +29,10 @@ namespace Bradetix.ProfileEditor.Controls
         }
 
 
-        private static void OnInspWithChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnInspWidthChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var control = d as MeasurementControl;
-            if (e.Property == InspWithProperty && control != null)
+            if (e.Property == InspWidthProperty && control != null)
             {
                 control.UpdateControl();
             }
