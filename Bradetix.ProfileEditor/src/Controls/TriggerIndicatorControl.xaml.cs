@@ -54,10 +54,10 @@ namespace Bradetix.ProfileEditor.Controls
 
         private static void OnTriggerIndicatorTypeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var s = d as TriggerIndicatorControl;
-            if (e.Property == InicatorTypeProperty && s != null)
+            var control = d as TriggerIndicatorControl;
+            if (e.Property == InicatorTypeProperty && control != null)
             {
-                s.UpdateVisibility();
+                control.UpdateVisibility();
             }
         }
 
