@@ -23,13 +23,13 @@ namespace Bradetix.ProfileEditor
 
     private void UpdateBaseFlowEnabled()
 		{
-			bool isEnabled = DeviceModel.Instance.DeviceGeneralConfig.BaseFlowEnabled ? true : false;
+			bool isEnabled = DeviceModel.Instance.DeviceGeneralConfig.BaseFlowEnabled;
 			this.numericBaseflowValue.IsEnabled = isEnabled;
 		}
 
 		private void UpdateOxygenConcentrationEnabled()
 		{
-			bool isEnabled = this.IsOxygenConcentrationEnabled() ? true : false;
+			bool isEnabled = this.IsOxygenConcentrationEnabled();
 			this.numericGasTypeOxygenConc.IsEnabled = isEnabled;
 		}
 
@@ -44,7 +44,7 @@ namespace Bradetix.ProfileEditor
       // Display-off settings depend on dimming: the checkbox is enabled only while dimming is on
       // in the model. Its timeout is enabled only while display off is also enabled and checked.
       this.checkboxDisplayOffEnabled.IsEnabled = DeviceModel.Instance.DeviceGeneralConfig.DisplayDimmingEnabled;
-			this.comboBoxDisplayOffTimeout.IsEnabled = this.checkboxDisplayOffEnabled.IsEnabled && this.checkboxDisplayOffEnabled.IsChecked == true ? true : false;
+			this.comboBoxDisplayOffTimeout.IsEnabled = this.checkboxDisplayOffEnabled.IsEnabled && this.checkboxDisplayOffEnabled.IsChecked == true;
 		}
 
     #endregion
