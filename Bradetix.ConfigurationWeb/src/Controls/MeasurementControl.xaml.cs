@@ -7,7 +7,7 @@ namespace Bradetix.ConfigurationWeb.Controls
     public partial class MeasurementControl : UserControl
     {
         /// <summary> Defines the binding property for the "InspWidth" dependency property. </summary>
-        public static readonly DependencyProperty InspWithProperty = DependencyProperty.Register("InspWidth", typeof(double), typeof(MeasurementControl), new PropertyMetadata(50.0, OnInspWithChanged));
+        public static readonly DependencyProperty InspWidthProperty = DependencyProperty.Register("InspWidth", typeof(double), typeof(MeasurementControl), new PropertyMetadata(50.0, OnInspWidthChanged));
 
         /// <summary> Initializes a new instance of the <see cref="MeasurementControl"/> class. </summary>
         public MeasurementControl()
@@ -25,22 +25,22 @@ namespace Bradetix.ConfigurationWeb.Controls
         {
             get
             {
-                return (double)GetValue(InspWithProperty);
+                return (double)GetValue(InspWidthProperty);
             }
 
             set
             {
-                SetValue(InspWithProperty, value);
+                SetValue(InspWidthProperty, value);
             }
         }
 
-        /// <summary> Callback method. Called when the <see cref="InspWithProperty"/> has changed. </summary>
+        /// <summary> Callback method. Called when the <see cref="InspWidthProperty"/> has changed. </summary>
         /// <param name="d">The sender (this instance).</param>
         /// <param name="e">The <see cref="DependencyPropertyChangedEventArgs"/> instance containing the event data.</param>
-        private static void OnInspWithChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnInspWidthChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             MeasurementControl control = d as MeasurementControl;
-            if (e.Property == InspWithProperty && control != null)
+            if (e.Property == InspWidthProperty && control != null)
             {
                 control.UpdateControl();
             }
